@@ -1,0 +1,367 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Coactivos_Predial.Models;
+using Coactivos_Predial.Shared.Services.SBrand;
+using Coactivos_Predial.Shared.Services.SUser;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Http.HttpResults;
+using Microsoft.AspNetCore.Routing;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.JSInterop.Implementation;
+using Microsoft.AspNetCore.Components.Authorization;
+using Npgsql;
+using NpgsqlTypes;
+using Radzen;
+using Coactivos_Predial.Shared.Services;
+using Coactivos_Predial.Models.Informes;
+using System.Security.Claims;
+using Dapper;
+using System.Net.Mail;
+using Coactivos_Predial.Models.Envio;
+using Microsoft.AspNetCore.Components;
+
+
+namespace Coactivos_Predial.Pages.PUsers
+{
+    public partial class PUsuarios : ComponentBase
+    {
+        [Inject] private AuthenticationStateProvider AuthenticationStateProvider { get; set; }
+        [Inject]
+        private IUserService? UsuariosServices { get; set; }
+        [Inject]
+        private DialogService DialogService { get; set; }
+
+        [Inject]
+        private NavigationManager? NavigationManager { get; set; }
+        Usuarios userobj = new();
+        private string requiredRole = "2";
+        List<Usuarios>? user_obj { get; set; }
+        private bool mostrarModal = false;
+        private bool mostrarClave = false;
+        private string? buscarnit { get; set; }
+        private string? nkey1 { get; set; }
+        private string? nkey2 { get; set; }
+        private string? nkey { get; set; }
+        private bool esModoEditar = false;
+
+        IQueryable<Usuarios>? data;
+
+        bool isLoading;
+        private int Rmun;
+        private bool userHasAccess = false; // Inicializa a false
+
+
+        protected override async Task OnInitializedAsync()
+        {
+            try
+            {
+                // Suponiendo que se ha cargado la autenticación.
+                var authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
+                var user = authState.User;
+                if (user.Identity?.IsAuthenticated == true)
+                {
+                    // The literal is the full URI that ClaimTypes.Role holds, so this check and
+                    // the one in GetAll look up the same claim; requiredRole "2" matches the
+                    // "Administrador" option value of the nivel select.
+                    userHasAccess = user.Claims.Any(c => c.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role" && c.Value == requiredRole);
+                }
+                await ShowLoading();
+                user_obj = await GetAll();
+            }
+            catch (PostgresException ex)
+            {
+                Console.WriteLine($"Error de PostgreSQL en OnInitializedAsync: {ex.Message}");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine($"Error en OnInitializedAsync: {ex.Message}");
+                throw;
+            }
+        }
+
+        async Task<List<Usuarios>> GetAll()
+        {
+            var usuarios = new List<Usuarios>();
+
+            try
+            {
+                // Obtén el estado de autenticación y el usuario actual
+                var authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
+                var user = authState.User;
+
+                if (user.Identity?.IsAuthenticated == true)
+                {
+                    // userHasAccess is recomputed on every load, and every mutating handler below
+                    // returns early while it is false, so the markup hiding buttons is not the
+                    // only gate.
+                    userHasAccess = user.Claims.Any(c => c.Type == ClaimTypes.Role && c.Value == requiredRole);
+
+                    if (userHasAccess)
+                    {
+                        // Si el usuario tiene acceso, obtenemos todos los usuarios
+                        usuarios = await UsuariosServices.GetAll();
+                        if (usuarios != null && usuarios.Any())
+                        {
+                            // Si hay usuarios, devolvemos solo los primeros 11
+                            return usuarios.Take(11).ToList();
+                        }
+                    }
+                    else
+                    {
+                        // Si el usuario no tiene acceso, obtenemos solo los datos del usuario actual
+                        var userId = user.FindFirst("UserId")?.Value; // Asumiendo que tienes el ID del usuario en un claim
+
+                        // A missing or non-numeric "UserId" claim yields an empty list rather than
+                        // an error, so a non-administrator with a malformed claim sees an empty
+                        // grid.
+                        if (userId != null && int.TryParse(userId, out int id))
+                        {
+                            Console.WriteLine($"userId: {id}"); // Para confirmar que el valor de userId es correcto
+
+                            var dataResult = await UsuariosServices.GetUserById(id);
+                            if (dataResult != null)
+                            {
+                                Console.WriteLine($"Usuario encontrado: {dataResult.nombre}");
+                                // Retornamos una lista con sólo el usuario actual
+                                return new List<Usuarios> { dataResult };
+                            }
+                            else
+                            {
+                                Console.WriteLine($"No se encontró ningún usuario con ID: {id}");
+                            }
+                        }
+                        else
+                        {
+                            Console.WriteLine("No se pudo obtener el ID de usuario del claim.");
+                        }
+                    }
+                }
+                else
+                {
+                    Console.WriteLine("El usuario no está autenticado.");
+                }
+            }
+            catch (PostgresException ex)
+            {
+                // Manejo específico de excepciones de PostgreSQL
+                Console.WriteLine($"Error de PostgreSQL: {ex.Message}");
+            }
+            catch (Exception ex)
+            {
+                // Manejo general de excepciones
+                Console.WriteLine($"Error: {ex.Message}");
+                // Only PostgresException is swallowed here; any other exception is logged and
+                // rethrown to OnInitializedAsync, which logs and rethrows it again.
+                throw;
+            }
+
+            // En caso de que el usuario no esté autenticado o no tenga acceso, retornamos una lista vacía
+            return new List<Usuarios>();
+        }
+
+
+        async Task capturar(Microsoft.AspNetCore.Components.ChangeEventArgs e)
+        {
+            // The select only offers "1" and "2"; any other value leaves mun and municipio
+            // unchanged, and a non-numeric value makes int.Parse throw.
+            Rmun = int.Parse((string)e.Value);
+            Console.WriteLine($" Rnum :{Rmun}");
+            if (Rmun == 1) { userobj.mun = "Predial_Wellemex"; userobj.municipio = 1; }
+            if (Rmun == 2) { userobj.mun = "Predial_Pto_raltenor"; userobj.municipio = 2; }
+        }
+        private async Task ShowLoading()
+        {
+            isLoading = true;
+            // Yielding lets the renderer run once with isLoading true before it is cleared; the
+            // data load itself happens after this returns.
+            await Task.Yield(); // Asegura que isLoading se actualice antes de cargar datos
+
+            isLoading = false;
+        }
+
+        async Task Valida_key()
+        {
+            if (!string.IsNullOrEmpty(nkey))
+            {
+                // Only warns on blur; Cambiar_Key repeats the same check, so a wrong password
+                // typed here is still rejected on submit.
+                var verificapass = UsuariosServices.ValidatePasswordHash(nkey, userobj.clave);
+
+                if (verificapass == false)
+                {
+                    await DialogService.Alert("Clave Incorrecta,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                }
+            }
+        }
+        async Task findbyplaca()
+        {
+            // The search returns every match; the filter below narrows it to the current user's
+            // own id when the caller is not an administrator.
+            List<Usuarios> dataResult = await UsuariosServices.GetUserByName(buscarnit);
+
+            if (!userHasAccess && dataResult != null)
+            {
+                // Sin rol de administrador sólo se muestra el registro del usuario actual
+                var authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
+                var userId = authState.User.FindFirst("UserId")?.Value;
+                // The claim is compared as a string against id.ToString(), so "07" would not match
+                // id 7; a null claim empties the result.
+                dataResult = dataResult.Where(u => userId != null && u.id.ToString() == userId).ToList();
+            }
+
+            if (dataResult != null && dataResult.Count > 0)
+            {
+                user_obj = dataResult;
+            }
+            else
+            {
+                user_obj = new List<Usuarios>();
+                Console.WriteLine("No se encontraron resultados.");
+            }
+        }
+
+        private void EditarUsuarios(Usuarios usuarios)
+        {
+            if (!userHasAccess)
+            {
+                return;
+            }
+            // userobj now refers to the grid row itself, so edits in the modal alter the displayed
+            // row before Actualizar saves them.
+            userobj = usuarios;
+            Rmun = userobj.municipio;
+            esModoEditar = true;
+            mostrarModal = true;
+
+        }
+        private void Cambia_key()
+        {
+            if (esModoEditar)
+            {
+
+                // The password dialog opens only in edit mode; for a new user there is no stored
+                // hash to check against.
+                mostrarClave = true;
+            }
+        }
+        async Task Actualizar(Usuarios usuarios)
+        {
+            if (!userHasAccess)
+            {
+                return;
+            }
+
+            // The argument is ignored; the bound userobj is what gets saved, and both are the same
+            // object when called from the modal.
+            var result = await UsuariosServices.EditUsuarios(userobj);
+            if (result > 0)
+            {
+                // mostrarModal is set true then false in the same call, so only the false value
+                // reaches the next render and the modal closes.
+                mostrarModal = true;
+                StateHasChanged(); // Refresca la página
+                mostrarModal = false;
+            }
+            else
+            {
+                Console.WriteLine("Error al actualizar el infractor.");
+            }
+        }
+        async Task Agregar()
+        {
+            if (!userHasAccess)
+            {
+                return;
+            }
+             
+            var result = await UsuariosServices.Add(userobj);
+
+
+
+                mostrarModal = false;
+               
+
+            
+        }
+
+        async Task Cambiar_Key()
+        {
+            if (esModoEditar)
+            {
+                if (string.IsNullOrEmpty(nkey))
+                {
+                    await DialogService.Alert("Digite La Clave,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                    return;
+                }
+
+                // Requires the current password before changing it, and checks it against the hash
+                // held in userobj.clave as loaded with the row.
+                var verificapass = UsuariosServices.ValidatePasswordHash(nkey, userobj.clave);
+
+                if (verificapass == false)
+                {
+                    await DialogService.Alert("Clave Incorrecta,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                    return;
+                }
+                // Two null or two equal strings pass this check; only a mismatch is rejected.
+                if (nkey1 != nkey2)
+                {
+                    await DialogService.Alert("Las Contraseñas No Concuerdan,", "Alerta",
+                    new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                    return;
+
+                }
+                var result = await UsuariosServices.Change_key(userobj.id, nkey1);
+                await DialogService.Alert("Contraseña Cambiada,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                mostrarClave = false;
+            }
+
+        }
+        async Task Resetear()
+        {
+            // Resetting needs both an open edit and the administrator role, unlike Cambiar_Key
+            // which needs only edit mode.
+            if (esModoEditar && userHasAccess)
+            {
+                var confirmResult = await DialogService.Confirm("Esta seguro..?", "Resetear Clave Usuario", new ConfirmOptions { OkButtonText = "Si", CancelButtonText = "No" });
+
+                if (confirmResult == true)
+                {
+                    var result = await UsuariosServices.Reset_key(userobj.id);
+                    mostrarModal = false;
+                }
+            }
+        }
+
+
+
+        public void MostrarModal(bool nkey)
+        {
+            mostrarModal = true; // Hace visible el modal cambiando CSS dinámicamente
+            esModoEditar = nkey;
+            // A new record starts as nivel 1 (Standard) and enabled; in edit mode the row chosen
+            // in EditarUsuarios is kept.
+            if (!esModoEditar || userobj == null)
+            {
+                userobj = new Usuarios();
+                userobj.nivel = 1;
+                userobj.habilitado = true;
+            }
+
+
+        }
+        // Método para ocultar el modal.
+        private void CerrarModalx()
+        {
+            mostrarClave = false; // Oculta el modal cambiando CSS dinámicamente
+        }
+        private void CerrarModal()
+        {
+            mostrarModal = false; // Oculta el modal cambiando CSS dinámicamente
+        }
+
+    }
+}
