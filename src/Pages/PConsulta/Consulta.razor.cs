@@ -1013,12 +1013,12 @@ namespace Coactivos_Predial.Pages.PConsulta
                 // Intenta eliminar el archivo
                 try
                 {
-                    // docs.archivo is used as the path exactly as stored. A bare file name
-                    // resolves against the process's current directory, not the storage folder
-                    // used when saving.
-                    if (File.Exists(docs.archivo))
+                    // The file lies in the storage folder, where GuardarArchivoEnSegundoPlano
+                    // wrote it.
+                    string rutaArchivo = Path.Combine(_connectionService.GetStorageString("FileStorageTemplate"), docs.archivo);
+                    if (File.Exists(rutaArchivo))
                     {
-                        File.Delete(docs.archivo);
+                        File.Delete(rutaArchivo);
                         Console.WriteLine($"Archivo {docs.archivo} eliminado correctamente.");
                     }
                     else
@@ -1349,6 +1349,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                     // The owners list is loaded before existe is cleared. If that load fails,
                     // getprop swallows the error and the page still becomes uploadable.
                     await getprop();
+                    await getprocesos();
                     existe = false;
                     // Documents are fetched with the new comp_obj.codigo. The grid therefore
                     // reflects the property that was just found.

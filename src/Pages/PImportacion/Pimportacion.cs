@@ -82,6 +82,17 @@ public class Pimportacion : ComponentBase
             builder.AddContent(16, "Importar Predios");
             builder.CloseElement();
             builder.CloseElement();
+            builder.OpenElement(171, "li");
+            builder.AddAttribute(172, "class", "nav-item");
+            builder.OpenElement(173, "button");
+            builder.AddAttribute(174, "type", "button");
+            builder.AddAttribute(175, "class", "nav-link " + (tab2 ? "active" : ""));
+            builder.AddAttribute(176, "id", "pestañaRecaudo");
+            builder.AddAttribute(177, "role", "tab");
+            builder.AddAttribute(178, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => displayTabs(2)));
+            builder.AddContent(179, "Importar Recaudo Externo");
+            builder.CloseElement();
+            builder.CloseElement();
             builder.CloseElement();
 
             // Only the active tab's markup is built. Switching tabs rebuilds the other grid from
@@ -322,8 +333,7 @@ public class Pimportacion : ComponentBase
         });
 
         /// <summary>
-        /// Numbers other than 1 and 2 leave both tabs as they are. Only tab 1 has a button that
-        /// calls this.
+        /// Numbers other than 1 and 2 leave both tabs as they are.
         /// </summary>
         public void displayTabs(int TabNumber)
         {
@@ -456,9 +466,7 @@ private async Task Leer_Rec(InputFileChangeEventArgs e)
         using (var reader = new StreamReader(stream))
         {
             var lines = await reader.ReadToEndAsync();
-            // Splitting on '\n' leaves any '\r' at the end of the last field, fields[14]
-            // (comparendo). A final newline also yields an empty entry, which the length check
-            // drops.
+            // A final newline yields an empty entry, which the length check drops.
             var data =lines.Split('\n');
             // The payment staging table is cleared before the new rows are added.
             ImportServices.DeleteRec();
@@ -471,7 +479,8 @@ private async Task Leer_Rec(InputFileChangeEventArgs e)
                 if (fields.Length >= 15)
                 {
                     Recaudo_Externo rec_records = new();
-                    rec_records.comparendo = fields[14];
+                    // Trimmed: with CRLF endings the last field, the property code, keeps a '\r'.
+                    rec_records.comparendo = fields[14].Trim();
                     rec_records.infractor = fields[10];
                     // These parses have no try/catch here. A bad date or number in any row throws
                     // out of Leer_Rec, and rows after it are not read.

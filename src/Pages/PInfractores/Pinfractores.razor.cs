@@ -277,11 +277,11 @@ namespace Coactivos_Predial.Pages.PInfractores
                 builder.OpenElement(145, "input");
                 builder.AddAttribute(146, "type", "text");
                 builder.AddAttribute(147, "class", "form-control");
-                // This input only shows documento; there is no onchange binding, so edits typed
-                // here are never written back to the model.
                 builder.AddAttribute(148, "maxlength", "13");
                 builder.AddAttribute(149, "style", "font-weight: bold;");
                 builder.AddAttribute(150, "value", infractoresobj.documento);
+                builder.AddAttribute(206, "onchange", EventCallback.Factory.CreateBinder(this, valor => infractoresobj.documento = valor, infractoresobj.documento));
+                builder.SetUpdatesAttributeName("value");
                 builder.CloseElement();
                 builder.CloseElement();
                 builder.CloseElement();

@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Coactivos_Predial.DB;
 using Coactivos_Predial.Models;
 using System.ComponentModel.DataAnnotations;
 using Coactivos_Predial.Shared.Services.SParametros;

@@ -16,6 +16,8 @@ namespace Coactivos_Predial.Pages.PPersuasivos
         private IPersuasivoService PersuasivoServices { get; set; }
         [Inject]
         private BusquedaService busquedaService { get; set; }
+        [Inject]
+        private ICoactivosService CoactivoServices { get; set; }
         public List<Persuasivos> Itemlist { get; set; } = new List<Persuasivos>();
         public List<Transac_Report> Tranlist { get; set; } = new List<Transac_Report>();
         private IList<Transac_Report> selectedtran = new List<Transac_Report>();
@@ -57,8 +59,8 @@ namespace Coactivos_Predial.Pages.PPersuasivos
         {
             await ShowLoading();
 
-            // Tranlist is not reloaded here, so the modal shows whatever list the component
-            // already holds, which starts empty.
+            // The transactions offered here are the imports' ('I').
+            Tranlist = await CoactivoServices.GetListtran("I", 1);
             datat = Tranlist.AsQueryable();
             MostrarModal();
             StateHasChanged();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Coactivos_Predial.Models;
-using Coactivos_Predial.Shared.Services.SBrand;
 using Coactivos_Predial.Shared.Services.SUser;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Http;
@@ -16,11 +15,9 @@ using Npgsql;
 using NpgsqlTypes;
 using Radzen;
 using Coactivos_Predial.Shared.Services;
-using Coactivos_Predial.Models.Informes;
 using System.Security.Claims;
 using Dapper;
 using System.Net.Mail;
-using Coactivos_Predial.Models.Envio;
 using Microsoft.AspNetCore.Components;
 
 

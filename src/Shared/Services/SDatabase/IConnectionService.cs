@@ -1,0 +1,7 @@
+namespace Coactivos_Predial.Shared.Services.SDatabase
+{
+    public interface IConnectionService
+    {
+        string GetStorageString(string nombre);
+    }
+}
