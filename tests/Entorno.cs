@@ -64,6 +64,29 @@ namespace Coactivos_Predial.Tests
             con.Execute(sql, parametros);
         }
 
+        /// <summary>Clicks the button with that text and waits for its handler to finish.</summary>
+        public static Task Clic<T>(this IRenderedComponent<T> cut, string texto) where T : Microsoft.AspNetCore.Components.IComponent
+        {
+            return cut.InvokeAsync(() => cut.FindAll("button").First(b => b.TextContent.Trim() == texto).ClickAsync(new()));
+        }
+
+        /// <summary>Clicks the element matched by the selector and waits for its handler to finish.</summary>
+        public static Task ClicEn<T>(this IRenderedComponent<T> cut, string selector) where T : Microsoft.AspNetCore.Components.IComponent
+        {
+            return cut.InvokeAsync(() => cut.Find(selector).ClickAsync(new()));
+        }
+
+        /// <summary>Types a value into the element matched by the selector, as its change event.</summary>
+        public static Task Escribir<T>(this IRenderedComponent<T> cut, string selector, object valor) where T : Microsoft.AspNetCore.Components.IComponent
+        {
+            return cut.InvokeAsync(() => cut.Find(selector).ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = valor }));
+        }
+
+        public static List<string> Alertas(BunitContext ctx)
+        {
+            return ((Dialogo)ctx.Services.GetRequiredService<DialogService>()).Alertas;
+        }
+
         /// <summary>A signed-in user with that role ("2" administrator) and UserId.</summary>
         public static BunitContext Contexto(string login = "admin", string rol = "2", int id = 1)
         {
