@@ -67,7 +67,7 @@ namespace Coactivos_Predial.Tests
         /// <summary>Clicks the button with that text and waits for its handler to finish.</summary>
         public static Task Clic<T>(this IRenderedComponent<T> cut, string texto) where T : Microsoft.AspNetCore.Components.IComponent
         {
-            return cut.InvokeAsync(() => cut.FindAll("button").First(b => b.TextContent.Trim() == texto).ClickAsync(new()));
+            return cut.InvokeAsync(() => cut.FindAll("button").First(b => b.TextContent.Trim().EndsWith(texto)).ClickAsync(new()));
         }
 
         /// <summary>Clicks the element matched by the selector and waits for its handler to finish.</summary>
