@@ -103,7 +103,7 @@ namespace Coactivos_Predial.Tests
             await dialogo.Clic("Buscar");
             Assert.Contains("CALLE 1", dialogo.Find("tr.rz-data-row").TextContent);
             await dialogo.Clic("Seleccionar");
-            await abierto;
+            await abierto.WaitAsync(TimeSpan.FromSeconds(10));
 
             Assert.Equal("0101", cut.Find("#comparendoBusqueda").GetAttribute("value"));
         }
