@@ -29,10 +29,12 @@ namespace Coactivos_Predial.Tests
             using var ctx = Entorno.Contexto();
             Predio();
             Entorno.Ejecutar("INSERT INTO procesos (codigo, resolucion, fecha_mdto, estado, fecha_proc) VALUES ('0101', '7', '2026-03-05', 1, '2026-03-05')");
+            Entorno.Ejecutar("UPDATE predios SET exento = true");
 
             var cut = await Buscar(ctx, "0101");
 
             Assert.Contains("ANA RUIZ", cut.Markup);
+            Assert.Equal(new[] { true, false }, cut.FindAll("input[name='check']").Select(c => c.HasAttribute("checked")));
             Assert.Contains("Cedula Ciudadania", cut.Markup);
             Assert.Contains("MANDAMIENTO DE PAGO RESOL: 7 DEL : 05", cut.Markup);
             await cut.Clic("Procesos Activos");
@@ -69,6 +71,23 @@ namespace Coactivos_Predial.Tests
             Assert.Equal("0101_acta.pdf", Entorno.Uno<string>("SELECT archivo FROM documentos WHERE codigo_predial = '0101' AND nombre = 'Acta de embargo'"));
             Assert.Equal(new byte[] { 37, 80, 68, 70 }, File.ReadAllBytes(Path.Combine(Entorno.Carpeta, "0101_acta.pdf")));
             Assert.Contains("Acta de embargo", cut.Find("tr.rz-data-row").TextContent);
+        }
+
+        [Fact]
+        public async Task Un_pdf_que_no_se_escribe_no_deja_fila()
+        {
+            using var ctx = Entorno.Contexto();
+            Predio();
+            var cut = await Buscar(ctx, "0101");
+
+            await cut.Clic("Cargar Pdf");
+            await cut.Escribir("input[maxlength='40']", "Acta grande");
+            cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[4 * 1024 * 1024 + 1], "grande.pdf"));
+            await cut.Clic("Grabar");
+
+            Assert.Equal(0, Entorno.Uno<int>("SELECT count(*) FROM documentos"));
+            Assert.False(File.Exists(Path.Combine(Entorno.Carpeta, "0101_grande.pdf")));
+            Assert.Contains(Entorno.Alertas(ctx), a => a.StartsWith("Error al guardar el archivo"));
         }
 
         [Theory]

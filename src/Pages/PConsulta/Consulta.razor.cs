@@ -514,7 +514,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 }));
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(304, "\r\n                                                                        ");
-                __builder.AddMarkupContent(305, "<dt><input type=\"checkbox\" class=\"ms-3\" name=\"check\" @(comp_obj.exento)></dt>");
+                __builder.AddMarkupContent(305, "<dt><input type=\"checkbox\" class=\"ms-3\" name=\"check\"" + (comp_obj.exento ? " checked" : "") + "></dt>");
                 __builder.CloseElement();
                 __builder.CloseElement();
                 __builder.CloseElement();
@@ -567,7 +567,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 }));
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(340, "\r\n                                                                ");
-                __builder.AddMarkupContent(341, "<dt><input type=\"checkbox\" class=\"ms-0\" name=\"check\" @(comp_obj.municipio)></dt>");
+                __builder.AddMarkupContent(341, "<dt><input type=\"checkbox\" class=\"ms-0\" name=\"check\"" + (comp_obj.municipio ? " checked" : "") + "></dt>");
                 __builder.CloseElement();
                 __builder.CloseElement();
                 __builder.AddMarkupContent(342, "\r\n                                                        ");
@@ -807,6 +807,7 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(516, "ButtonStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonStyle>(Radzen.ButtonStyle.Primary));
             __builder.AddAttribute(517, "class", "rz-border-radius-1");
             __builder.AddAttribute(518, "Style", "margin-top: 1%;");
+            __builder.AddAttribute(602, "Click", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { CerrarModal(); })));
             __builder.AddAttribute(519, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.AddMarkupContent(520, "<span>&times;</span>");
             }));
@@ -1061,34 +1062,39 @@ namespace Coactivos_Predial.Pages.PConsulta
 
             try
             {
-                // The document record is stored before any bytes are written to disk. If the write
-                // below fails or is refused, the grid still lists the document.
+                // The file is written first. The document record is stored only once the file is
+                // in the storage folder, so a refused or failed write leaves no record behind and
+                // the modal stays open.
+                if (!await GuardarArchivoEnSegundoPlano())
+                {
+                    return;
+                }
                 int saved = await comparendoService.Add_Docs(Docsobj);
-                // The modal closes and the grid reloads before the file is written. The new row
-                // can therefore appear while its file is still being copied.
                 mostrarModal = false;
                 await GetPdfs(); // Recarga los datos después de guardar
                 StateHasChanged();
-                // This is awaited, so Agregar_Pdf only finishes after every loaded file has been
-                // copied or the copy has failed.
-                await GuardarArchivoEnSegundoPlano();
             }
             catch (Exception ex)
             {
                 Console.WriteLine($"Error en agregar el pdf:{ex}");
+                await dialogService.Alert($"Error al guardar el documento: {ex.Message}", "Error", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
             }
         }
 
-        private async Task GuardarArchivoEnSegundoPlano()
+        /// <summary>
+        /// Writes the loaded file into the storage folder. True only when every loaded file was
+        /// written; on false the user has already been told why.
+        /// </summary>
+        private async Task<bool> GuardarArchivoEnSegundoPlano()
         {
             try
             {
-                // This check covers the case where a record was saved but no file was ever
-                // selected. With nothing loaded, the user gets an alert and nothing is written.
+                // This check covers the case where no file was ever selected. With nothing
+                // loaded, the user gets an alert and nothing is written.
                 if (loadedFiles == null || !loadedFiles.Any())
                 {
                     await dialogService.Alert("No hay archivos cargados.", "Alerta", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
-                    return;
+                    return false;
                 }
 
                 // Obtener la ruta de almacenamiento de bases de datos
@@ -1125,25 +1131,30 @@ namespace Coactivos_Predial.Pages.PConsulta
                     if (!fullFilePath.StartsWith(basePath + Path.DirectorySeparatorChar, StringComparison.Ordinal))
                     {
                         await dialogService.Alert("Nombre de archivo no válido.", "Error", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
-                        // This return leaves the whole method, not just this file. The record
-                        // saved earlier in Agregar_Pdf stays in place with no file written for it.
-                        return;
+                        // This return leaves the whole method, not just this file, and
+                        // Agregar_Pdf then stores no record.
+                        return false;
                     }
 
+                    // The browser stream is opened first: a file over maxFileSize is refused here,
+                    // before anything is created on disk.
+                    await using Stream lectura = file.OpenReadStream(maxFileSize);
                     // FileMode.Create truncates an existing file with the same name. Uploading the
                     // same original name for the same property therefore replaces the earlier file
                     // on disk.
                     await using FileStream fs = new(fullFilePath, FileMode.Create);
                     // Abre el archivo en modo de escritura y copia su contenido
-                    await file.OpenReadStream(maxFileSize).CopyToAsync(fs);
+                    await lectura.CopyToAsync(fs);
 
 
                     Console.WriteLine($"Archivo guardado: {fullFilePath}");
                 }
+                return true;
             }
             catch (Exception ex)
             {
                 await dialogService.Alert($"Error al guardar el archivo en segundo plano: {ex.Message}", "Error", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                return false;
             }
         }
 
@@ -1369,8 +1380,16 @@ namespace Coactivos_Predial.Pages.PConsulta
                     await dialogService.Alert("Predio No Encontrado, Por Favor Verifique.", "Alerta", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
                     existe = true;
                     // The fields are blanked one by one on the existing object rather than by
-                    // creating a new one. Other fields keep the values from the last successful
-                    // lookup, including the code, exento, municipio, ntipo and owner list.
+                    // creating a new one, so the typed code stays in the search box. Nothing of
+                    // the last property found stays on screen: its owners and processes go too.
+                    comp_obj.ntipo = "";
+                    comp_obj.exento = false;
+                    comp_obj.municipio = false;
+                    propietlist = new List<Propietarios>();
+                    dataprop = propietlist.AsQueryable();
+                    procesoslist = new List<Procesos>();
+                    datap = procesoslist.AsQueryable();
+                    nestado_proc = "";
                     comp_obj.nombre = "";
                     comp_obj.cedula = "";
                     comp_obj.area_tet = 0;
@@ -1506,8 +1525,9 @@ namespace Coactivos_Predial.Pages.PConsulta
         {
             try
             {
-                // Construcción de la URL del archivo
-                var fileUrl = $"{NavigationManager.BaseUri}api/archivos/{fileName}";
+                // Construcción de la URL del archivo; the name is escaped, since a stored name
+                // may hold a space, '#' or '?'.
+                var fileUrl = $"{NavigationManager.BaseUri}api/archivos/{Uri.EscapeDataString(fileName)}";
 
                 // Descargar el archivo utilizando HttpClient
                 var fileData = await DescargarArchivo(fileUrl);
