@@ -17,6 +17,13 @@ namespace Coactivos_Predial.Tests
             await cut.Escribir("input[maxlength='13']", "900123");
             await cut.Escribir("input[maxlength='30']", "Agro SAS");
             await cut.Clic("Agregar");
+            Assert.Contains("Agro SAS", cut.Find("tr.rz-data-row").TextContent);
+
+            await cut.ClicEn("button.rz-button");
+            await cut.Escribir("input[maxlength='13']", "900123");
+            await cut.Clic("Agregar");
+            Assert.Contains("No se pudo agregar el propietario.", Entorno.Alertas(ctx));
+            await cut.Clic("Cerrar");
 
             await cut.Escribir("#buscarnit", "900123");
             await cut.ClicEn("button.bg-white");
@@ -28,6 +35,21 @@ namespace Coactivos_Predial.Tests
             await cut.Clic("Actualizar");
 
             Assert.Equal("Agro Andes SAS", Entorno.Uno<string>("SELECT nombre FROM propietarios WHERE documento = '900123'"));
+
+            await cut.Clic("Editar");
+            await cut.Escribir("input[maxlength='30']", "Sin Guardar");
+            await cut.Clic("Cerrar");
+            Assert.Contains("Agro Andes SAS", cut.Find("tr.rz-data-row").TextContent);
+        }
+
+        [Fact]
+        public void La_grilla_pagina_todos_los_propietarios()
+        {
+            using var ctx = Entorno.Contexto();
+            Entorno.Ejecutar("INSERT INTO propietarios (documento, nombre) SELECT g::text, 'Dueño ' || g FROM generate_series(1, 9) g");
+            var cut = ctx.Render<Pinfractores>();
+
+            cut.WaitForAssertion(() => Assert.Contains("(9 items)", cut.Markup));
         }
 
         [Fact]

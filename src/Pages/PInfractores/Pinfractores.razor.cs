@@ -210,14 +210,14 @@ namespace Coactivos_Predial.Pages.PInfractores
             builder.AddAttribute(112, "class", "modal-header text-white ");
             builder.AddAttribute(113, "style", "background-color: #3679D3; border-radius: 30px 30px 0 0; overflow: hidden; height:40px;");
             builder.AddMarkupContent(114, "<h5 class=\"modal-title\">Editar Propietarios</h5>");
-            // This header button has no Click handler; only the footer Cerrar button calls
-            // CerrarModal.
+            // This header button closes the modal like the footer Cerrar button.
             builder.OpenComponent<RadzenButton>(115);
             builder.AddAttribute(116, "type", "button");
             builder.AddAttribute(117, "Size", ButtonSize.Small);
             builder.AddAttribute(118, "ButtonStyle", ButtonStyle.Primary);
             builder.AddAttribute(119, "class", "rz-border-radius-1");
             builder.AddAttribute(120, "Style", "margin-top: 1%;");
+            builder.AddAttribute(207, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, CerrarModal));
             builder.AddAttribute(121, "ChildContent", (RenderFragment)(contenido =>
             {
                 contenido.AddMarkupContent(122, "<span>&times;</span>");
@@ -382,31 +382,30 @@ namespace Coactivos_Predial.Pages.PInfractores
         }
 
         /// <summary>
-        /// ShowLoading runs to completion before the service call starts, so isLoading is already
-        /// false again while GetAll is awaited.
+        /// ShowLoading leaves isLoading true, so the grid shows its loading state while GetAll is
+        /// awaited.
         /// </summary>
         protected async override Task OnInitializedAsync()
         {
             await ShowLoading();
             
-            // Only the first 8 owners returned by GetAll are kept, so the grid shows a single page
-            // of 8 even though paging is enabled; an empty or non-list result leaves infractores
-            // null.
+            // Every owner returned by GetAll is kept, and the grid pages them 8 at a time; an
+            // empty or non-list result leaves infractores null.
             if (await InfractoresService.GetAll() is List<Propietarios> tmp && tmp.Any())
             {
-                infractores = tmp.Take(8).ToList();
+                infractores = tmp;
 
                 data = infractores.AsQueryable();
             }
+            isLoading = false;
         }
 
         async Task ShowLoading()
         {
-            // isLoading is true only across the Task.Yield, so any render it allows is the only
-            // one that can see the loading state.
+            // The Task.Yield lets a render see isLoading true; the caller clears it once its data
+            // has arrived.
             isLoading = true;
             await Task.Yield();
-            isLoading = false;
         }
 
         /// <summary>
@@ -428,23 +427,39 @@ namespace Coactivos_Predial.Pages.PInfractores
         }
 
         /// <summary>
-        /// The value returned by Add is not checked and the list is not reloaded, so a new owner
-        /// appears in the grid only after the data is fetched again.
+        /// A value greater than 0 from Add closes the modal and reloads the list, so the new owner
+        /// appears in the grid. Anything else, or a refused insert such as a document already on
+        /// file, is told to the user and leaves the modal open.
         /// </summary>
         async Task Agregar()
         {
-            int tmp = await InfractoresService.Add(infractoresobj);
+            int tmp = 0;
+            try
+            {
+                tmp = await InfractoresService.Add(infractoresobj);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Error al agregar el propietario: " + ex.Message);
+            }
 
-            mostrarModal = false;
-            
+            if (tmp > 0)
+            {
+                mostrarModal = false;
+                infractores = await InfractoresService.GetAll();
+            }
+            else
+            {
+                await dialogService.Alert("No se pudo agregar el propietario.", "Alerta", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
+            }
         }
 
         private void EditarInfractor(Propietarios infractor)
         {
             
-            // The grid row object itself becomes the form model, so edits made in the modal show
-            // in the grid at once, even if the modal is closed without saving.
-            infractoresobj = infractor; // Establecer el infractor seleccionado para la edición
+            // The form edits a copy of the grid row, so the grid keeps the stored values until
+            // Actualizar saves and reloads them, and closing without saving changes nothing.
+            infractoresobj = new Propietarios { id = infractor.id, tipo_id = infractor.tipo_id, ntipo = infractor.ntipo, documento = infractor.documento, nombre = infractor.nombre, tel = infractor.tel, correo = infractor.correo }; // Establecer el infractor seleccionado para la edición
             esModoEditar = true; // Establecer el modo de edición
             mostrarModal = true; // Mostrar el modal de edición
 
@@ -452,13 +467,22 @@ namespace Coactivos_Predial.Pages.PInfractores
 
         /// <summary>
         /// The result of EditInfractores decides the outcome: a value greater than 0 is taken as
-        /// success; 0 or less only writes to the console and leaves the modal open.
+        /// success and the list is reloaded; 0 or less, or a refused update, is told to the user
+        /// and leaves the modal open.
         /// </summary>
         async Task Actualizar(Propietarios infractor)
         {
             // Actualizar el infractor en la base de datos 
 
-           int result = await InfractoresService.EditInfractores(infractor);
+           int result = 0;
+           try
+           {
+               result = await InfractoresService.EditInfractores(infractor);
+           }
+           catch (Exception ex)
+           {
+               Console.WriteLine("Error al actualizar el infractor: " + ex.Message);
+           }
 
             
             if (result>0)
@@ -467,6 +491,7 @@ namespace Coactivos_Predial.Pages.PInfractores
                
                 mostrarModal = true;
                 // Refrescar la página para actualizar los datos
+                infractores = await InfractoresService.GetAll();
                 StateHasChanged();
                 mostrarModal = false;
             }
@@ -474,6 +499,7 @@ namespace Coactivos_Predial.Pages.PInfractores
             {
               
                 Console.WriteLine("Error al actualizar el infractor.");
+                await dialogService.Alert("No se pudo actualizar el propietario.", "Alerta", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
             }
         }
        
@@ -491,7 +517,8 @@ namespace Coactivos_Predial.Pages.PInfractores
             // for null still renders.
             if (!esModoEditar || infractoresobj == null)
             {
-                infractoresobj = new Propietarios();
+                // tipo_id starts as 1, the "Cedula Ciudadania" that the select shows first.
+                infractoresobj = new Propietarios { tipo_id = 1 };
             }            
         }
 
