@@ -31,6 +31,11 @@ namespace Coactivos_Predial.Tests
             await cut.Clic("Editar");
             await cut.Clic("Cambiar Contraseña");
 
+            await cut.Escribir("input[type='password']", "123");
+            await cut.Clic("Cambiar");
+            Assert.Contains("Digite La Nueva Clave,", Entorno.Alertas(ctx));
+            Assert.True(BCrypt.Net.BCrypt.Verify("123", Entorno.Uno<string>("SELECT clave FROM usuarios WHERE login = 'admin'")));
+
             await cut.Escribir("input[type='password']", "999");
             await cut.Escribir("div.col-sm-4:nth-child(2) input[type='password']", "nueva1");
             await cut.Escribir("div.col-sm-4:nth-child(3) input[type='password']", "nueva1");

@@ -67,6 +67,7 @@ namespace Coactivos_Predial.Pages.PUsers
                 }
                 await ShowLoading();
                 user_obj = await GetAll();
+                isLoading = false;
             }
             catch (PostgresException ex)
             {
@@ -102,8 +103,8 @@ namespace Coactivos_Predial.Pages.PUsers
                         usuarios = await UsuariosServices.GetAll();
                         if (usuarios != null && usuarios.Any())
                         {
-                            // Si hay usuarios, devolvemos solo los primeros 11
-                            return usuarios.Take(11).ToList();
+                            // Si hay usuarios, los devolvemos todos; la grilla los pagina
+                            return usuarios;
                         }
                     }
                     else
@@ -172,11 +173,9 @@ namespace Coactivos_Predial.Pages.PUsers
         private async Task ShowLoading()
         {
             isLoading = true;
-            // Yielding lets the renderer run once with isLoading true before it is cleared; the
-            // data load itself happens after this returns.
+            // Yielding lets the renderer run once with isLoading true; the caller clears it once
+            // the data load that follows has finished.
             await Task.Yield(); // Asegura que isLoading se actualice antes de cargar datos
-
-            isLoading = false;
         }
 
         async Task Valida_key()
@@ -226,9 +225,10 @@ namespace Coactivos_Predial.Pages.PUsers
             {
                 return;
             }
-            // userobj now refers to the grid row itself, so edits in the modal alter the displayed
-            // row before Actualizar saves them.
-            userobj = usuarios;
+            // userobj is a copy of the grid row, so the grid keeps the stored values until
+            // Actualizar saves and reloads them, and closing without saving changes nothing.
+            userobj = new Usuarios { id = usuarios.id, login = usuarios.login, nombre = usuarios.nombre, dir = usuarios.dir, tel = usuarios.tel, correo = usuarios.correo,
+                nivel = usuarios.nivel, municipio = usuarios.municipio, mun = usuarios.mun, habilitado = usuarios.habilitado, clave = usuarios.clave, usuario_creo = usuarios.usuario_creo };
             Rmun = userobj.municipio;
             esModoEditar = true;
             mostrarModal = true;
@@ -253,18 +253,28 @@ namespace Coactivos_Predial.Pages.PUsers
 
             // The argument is ignored; the bound userobj is what gets saved, and both are the same
             // object when called from the modal.
-            var result = await UsuariosServices.EditUsuarios(userobj);
+            int result = 0;
+            try
+            {
+                result = await UsuariosServices.EditUsuarios(userobj);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Error al actualizar el usuario: " + ex.Message);
+            }
             if (result > 0)
             {
                 // mostrarModal is set true then false in the same call, so only the false value
-                // reaches the next render and the modal closes.
+                // reaches the next render and the modal closes; the grid reloads the saved row.
                 mostrarModal = true;
+                user_obj = await GetAll();
                 StateHasChanged(); // Refresca la página
                 mostrarModal = false;
             }
             else
             {
                 Console.WriteLine("Error al actualizar el infractor.");
+                await DialogService.Alert("No se pudo actualizar el usuario.", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
             }
         }
         async Task Agregar()
@@ -274,14 +284,27 @@ namespace Coactivos_Predial.Pages.PUsers
                 return;
             }
              
-            var result = await UsuariosServices.Add(userobj);
+            // A refused insert, such as a login already taken, or a count of 0 is told to the
+            // user and leaves the modal open; on success the grid reloads with the new user.
+            var result = 0;
+            try
+            {
+                result = await UsuariosServices.Add(userobj);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Error al agregar el usuario: " + ex.Message);
+            }
 
-
-
+            if (result > 0)
+            {
                 mostrarModal = false;
-               
-
-            
+                user_obj = await GetAll();
+            }
+            else
+            {
+                await DialogService.Alert("No se pudo agregar el usuario.", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+            }
         }
 
         async Task Cambiar_Key()
@@ -303,7 +326,12 @@ namespace Coactivos_Predial.Pages.PUsers
                     await DialogService.Alert("Clave Incorrecta,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
                     return;
                 }
-                // Two null or two equal strings pass this check; only a mismatch is rejected.
+                // An empty new password is refused before the two boxes are compared.
+                if (string.IsNullOrEmpty(nkey1))
+                {
+                    await DialogService.Alert("Digite La Nueva Clave,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                    return;
+                }
                 if (nkey1 != nkey2)
                 {
                     await DialogService.Alert("Las Contraseñas No Concuerdan,", "Alerta",
@@ -312,6 +340,11 @@ namespace Coactivos_Predial.Pages.PUsers
 
                 }
                 var result = await UsuariosServices.Change_key(userobj.id, nkey1);
+                if (result <= 0)
+                {
+                    await DialogService.Alert("No se pudo cambiar la contraseña,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                    return;
+                }
                 await DialogService.Alert("Contraseña Cambiada,", "Alerta", new AlertOptions { OkButtonText = "Ok", Style = "border-radius:30px;" });
                 mostrarClave = false;
             }
