@@ -56,6 +56,19 @@ namespace Coactivos_Predial.Tests
         }
 
         [Fact]
+        public async Task Un_coactivo_fallido_quita_la_barra_y_avisa()
+        {
+            using var ctx = Entorno.Contexto();
+            var cut = ctx.Render<Pcoactivos>();
+            Entorno.Ejecutar("DROP TABLE procesos");
+
+            await cut.Clic("Pasar a Coactivo");
+
+            Assert.Empty(cut.FindAll(".rz-progressbar"));
+            Assert.Contains(Entorno.Alertas(ctx), a => a.StartsWith("Error al procesar"));
+        }
+
+        [Fact]
         public async Task La_vigencia_y_las_fechas_filtran_los_candidatos()
         {
             using var ctx = Entorno.Contexto();

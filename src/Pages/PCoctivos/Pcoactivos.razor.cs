@@ -577,6 +577,7 @@ namespace Coactivos_Predial.Pages.PCoctivos
         {
             await ShowLoading();
             this.Tranlist = await CoactivoServices.GetListtran("P", 1);
+            isLoading = false;
             datat = Tranlist.AsQueryable();
             this.MostrarModal();
             this.StateHasChanged();
@@ -676,19 +677,19 @@ namespace Coactivos_Predial.Pages.PCoctivos
         }
 
         /// <summary>
-        /// isLoading is true only across the single yield and is back to false when this method
-        /// returns. Callers then await the service with isLoading already false.
+        /// isLoading is set and left true across the yield, so a render shows the grids loading.
+        /// Callers clear it once the service has answered.
         /// </summary>
         private async Task ShowLoading()
         {
             isLoading = true;
             await Task.Yield();
-            isLoading = false;
         }
 
         /// <summary>
         /// Runs the query with every filter value. SelectedItem tells the service which of them to
-        /// use. Errors are only written to the console, and the previous results remain shown.
+        /// use. On an error the grid is emptied and the user is told, so no earlier results pass
+        /// for the answer to the new filter.
         /// </summary>
         private async Task Carga_datos()
         {
@@ -700,12 +701,17 @@ namespace Coactivos_Predial.Pages.PCoctivos
                 // filter.
                 this.Itemlist = await CoactivoServices.GetList(SelectedItem, pcomp, desde , hasta , vig , tran);
                 data = Itemlist.AsQueryable();
+                isLoading = false;
 
             }
 
             catch (Exception q)
             {
                 Console.WriteLine("Error en getresoluciones: " + q.Message);
+                isLoading = false;
+                this.Itemlist = new List<Coactivos>();
+                data = Itemlist.AsQueryable();
+                await DialogService.Alert("Error al consultar: " + q.Message, "Coactivo", options: new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
             }
         }
 
@@ -741,6 +747,10 @@ namespace Coactivos_Predial.Pages.PCoctivos
                 catch (Exception c)
                 {
                     Console.WriteLine("Error al generar acuerdo: " + c.Message);
+                    // The progress bar goes and the user is told that nothing was processed.
+                    this.bot = false;
+                    this.StateHasChanged();
+                    await DialogService.Alert("Error al procesar: " + c.Message, "Coactivo", options: new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
                 }
 
 
