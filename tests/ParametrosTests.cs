@@ -31,6 +31,18 @@ namespace Coactivos_Predial.Tests
         }
 
         [Fact]
+        public async Task Un_guardado_fallido_se_avisa()
+        {
+            using var ctx = Entorno.Contexto();
+            var cut = Abrir(ctx);
+            Entorno.Ejecutar("DROP TABLE parametros");
+
+            await cut.Clic("Guardaar");
+
+            Assert.Contains(Entorno.Alertas(ctx), a => a.StartsWith("Error al guardar los parámetros"));
+        }
+
+        [Fact]
         public async Task Una_secretaria_vacia_no_se_guarda()
         {
             using var ctx = Entorno.Contexto();

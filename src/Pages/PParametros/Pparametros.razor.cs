@@ -170,8 +170,8 @@ public class Pparametros : ComponentBase
             builder.AddAttribute(59, "PageSize", 11);
             builder.AddAttribute(60, "AllowPaging", true);
             builder.AddAttribute(61, "PagerHorizontalAlign", HorizontalAlign.Left);
-            // The grid reads estados_list directly. Edits made in the modal change the same row
-            // objects, so the grid can show new values before Actualizar saves them.
+            // The grid reads estados_list directly. The modal edits a copy, and Actualizar reloads
+            // the list once the change is saved.
             builder.AddAttribute(62, "Data", (IEnumerable<Estados_proc>)estados_list);
             builder.AddAttribute(63, "ColumnWidth", "350px");
             builder.AddAttribute(64, "LogicalFilterOperator", LogicalFilterOperator.Or);
@@ -453,31 +453,42 @@ public class Pparametros : ComponentBase
     }
     private async Task Actualizar(Estados_proc agentes)
     {
-        // EditEstados returns the affected row count. Only a positive count is treated as success.
-        int rowAffected = await ParametroService.EditEstados(agentes);
+        // EditEstados returns the affected row count. Only a positive count is treated as success;
+        // a refused update, such as a percentage too large to store, counts as 0.
+        int rowAffected = 0;
+        try
+        {
+            rowAffected = await ParametroService.EditEstados(agentes);
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine("Error al actualizar el estado: " + ex.Message);
+        }
 
         if (rowAffected > 0)
         {
             // The flag is set to true, a render is queued, and then the flag is set to false
             // before the handler returns. The render that follows completion of the event sees
-            // false, so the modal ends up closed after a successful update.
+            // false, so the modal ends up closed after a successful update, and the grid shows
+            // the states as stored.
             mostrarModal1 = true;
+            estados_list = await ParametroService.Getlist();
             StateHasChanged();
             mostrarModal1 = false;
         }
 
         else
         {
-            // On a zero count the modal stays open and the failure only goes to the console, with
-            // no message to the user.
+            // On a zero count the modal stays open and the user is told.
             Console.WriteLine("Error al actualizar el infractor.");
+            await DialogService.Alert("No se pudo actualizar el estado.", "Alerta", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
         }
     }
     private void Editar(Estados_proc agentes)
     {
-        // The row object itself is kept, not a copy, so typing in the modal changes the grid row
-        // immediately, even if Actualizar is never pressed.
-        agentesobj = agentes;
+        // The modal edits a copy of the row, so the grid keeps the stored values until
+        // Actualizar saves and reloads them.
+        agentesobj = new Estados_proc { id = agentes.id, nombre = agentes.nombre, porc = agentes.porc };
         esModoEditar = true;
         mostrarModal1 = true;
     }
@@ -567,8 +578,9 @@ public class Pparametros : ComponentBase
             }
             catch (Exception ex)
             {
-                // Failures are stored in errorMessage only. No dialog is raised on this path.
+                // The failure is kept in errorMessage, and the user is told.
                 errorMessage = "Error al agregar el Infractor: " + ex.Message;
+                await DialogService.Alert("Error al guardar los parámetros: " + ex.Message, "Parametros", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
             }
         }
         else
