@@ -60,5 +60,21 @@ namespace Coactivos_Predial.Tests
             Assert.Equal(2, Entorno.Uno<int>("SELECT estado FROM predios WHERE codigo = '0101'"));
             Assert.Equal(1, Entorno.Uno<int>("SELECT estado FROM predios WHERE codigo = '0102'"));
         }
+
+        [Fact]
+        public async Task Una_fila_de_recaudo_ilegible_se_salta_y_se_avisa()
+        {
+            using var ctx = Entorno.Contexto();
+            var cut = ctx.Render<Pimportacion>();
+            await cut.Clic("Importar Recaudo Externo");
+
+            string recaudo = "1,NO ES FECHA,10:00,2026-12-01,BANCO,PAGO,1000,0,1000,X,222,1,05001,76,0102\n"
+                + "2,2026-12-01,10:00,2026-12-01,BANCO,PAGO,1000,0,1000,X,111,1,05001,77,0101\n";
+            cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText(recaudo, "recaudo.csv"));
+
+            cut.WaitForAssertion(() => Assert.Contains("0101", cut.Find("tr.rz-data-row").TextContent));
+            Assert.Equal("0101", Entorno.Uno<string>("SELECT string_agg(comparendo, ',') FROM recaudo_externo"));
+            Assert.Contains("1 líneas no se pudieron leer.", Entorno.Alertas(ctx));
+        }
     }
 }

@@ -355,6 +355,9 @@ public class Pimportacion : ComponentBase
     if(e != null && e.File !=null)
     {
         var archivo = e.File;  
+        // Each upload starts its progress bar afresh.
+        totalLineas = 0;
+        value = 0;
         try
         {
             int c=1;
@@ -447,10 +450,17 @@ public class Pimportacion : ComponentBase
              }
              Console.WriteLine("Procesamiento del archivo completo.");
             await Mostrar_Plano();
+            // value counts the stored lines; the user is told how many could not be read.
+            if (value < totalLineas)
+            {
+                StateHasChanged();
+                await DialogService.Alert($"{totalLineas - value} líneas no se pudieron leer.", "Importar Plano", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
+            }
         }
         catch (Exception ex)
         {
             Console.WriteLine("Error al leer el archivo: " + ex.Message);
+            await DialogService.Alert("Error al leer el archivo: " + ex.Message, "Importar Plano", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
         }
     }
 }
@@ -460,53 +470,79 @@ private async Task Leer_Rec(InputFileChangeEventArgs e)
     if(e != null && e.File !=null)
     {
         var archivo = e.File;  
-        // The payments CSV is capped at 512000 bytes and read whole into memory, unlike the roll,
-        // which is streamed.
-        using (var stream = archivo.OpenReadStream(512000))
-        using (var reader = new StreamReader(stream))
+        // Rows whose date or numbers can't be read are skipped and counted.
+        int malas = 0;
+        try
         {
-            var lines = await reader.ReadToEndAsync();
-            // A final newline yields an empty entry, which the length check drops.
-            var data =lines.Split('\n');
-            // The payment staging table is cleared before the new rows are added.
-            ImportServices.DeleteRec();
-            foreach (var line in data)
+            // The payments CSV is capped at 512000 bytes and read whole into memory, unlike the roll,
+            // which is streamed.
+            using (var stream = archivo.OpenReadStream(512000))
+            using (var reader = new StreamReader(stream))
             {
-                var fields = line.Split(',');
-                // Rows with fewer than 15 comma-separated fields are skipped silently. This covers
-                // blank lines and short rows. Commas inside a quoted value would shift every later
-                // index.
-                if (fields.Length >= 15)
+                var lines = await reader.ReadToEndAsync();
+                // A final newline yields an empty entry, which the length check drops.
+                var data =lines.Split('\n');
+                // The payment staging table is cleared before the new rows are added.
+                ImportServices.DeleteRec();
+                foreach (var line in data)
                 {
-                    Recaudo_Externo rec_records = new();
-                    // Trimmed: with CRLF endings the last field, the property code, keeps a '\r'.
-                    rec_records.comparendo = fields[14].Trim();
-                    rec_records.infractor = fields[10];
-                    // These parses have no try/catch here. A bad date or number in any row throws
-                    // out of Leer_Rec, and rows after it are not read.
-                    rec_records.fecha = DateTime.Parse(fields[1]);
-                    rec_records.fecha_real = fields[3];
-                    rec_records.hora =  fields[2];
-                    rec_records.efectivo= double.Parse(fields[6]);
-                    rec_records.cheque = double.Parse(fields[7]);
-                    rec_records.vlr_adicional = 0;
-                    rec_records.tipo_rec = int.Parse(fields[11]);
-                    rec_records.otro = fields[9];
-                    rec_records.cod_canal =  fields[4];
-                    rec_records.divipo = fields[12];
-                    rec_records.recaudo = double.Parse(fields[8]);
-                    rec_records.descrip = fields[5];
-                    rec_records.num_con = fields[13];
-                    ImportServices.Addrec(rec_records);
+                    var fields = line.Split(',');
+                    // Rows with fewer than 15 comma-separated fields are skipped silently. This covers
+                    // blank lines and short rows. Commas inside a quoted value would shift every later
+                    // index.
+                    if (fields.Length >= 15)
+                    {
+                        Recaudo_Externo rec_records = new();
+                        // Trimmed: with CRLF endings the last field, the property code, keeps a '\r'.
+                        rec_records.comparendo = fields[14].Trim();
+                        rec_records.infractor = fields[10];
+                        // A bad date or number skips only its own row, as the roll does with a bad
+                        // line; the rows after it are still read.
+                        try
+                        {
+                            rec_records.fecha = DateTime.Parse(fields[1]);
+                            rec_records.fecha_real = fields[3];
+                            rec_records.hora =  fields[2];
+                            rec_records.efectivo= double.Parse(fields[6]);
+                            rec_records.cheque = double.Parse(fields[7]);
+                            rec_records.vlr_adicional = 0;
+                            rec_records.tipo_rec = int.Parse(fields[11]);
+                            rec_records.otro = fields[9];
+                            rec_records.cod_canal =  fields[4];
+                            rec_records.divipo = fields[12];
+                            rec_records.recaudo = double.Parse(fields[8]);
+                            rec_records.descrip = fields[5];
+                            rec_records.num_con = fields[13];
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine("Error al procesar la línea: " + ex.Message);
+                            malas++;
+                            continue;
+                        }
+                        ImportServices.Addrec(rec_records);
 
-                    // The grid reloads from the service after every stored row, so it makes one
-                    // GetListRec round trip per CSV line.
-                    await Mostrar_rec();
+                        // The grid reloads from the service after every stored row, so it makes one
+                        // GetListRec round trip per CSV line.
+                        await Mostrar_rec();
                     
+                    }
                 }
             }
+            Console.WriteLine("Procesamiento del archivo completo.");
+            if (malas > 0)
+            {
+                StateHasChanged();
+                await DialogService.Alert($"{malas} líneas no se pudieron leer.", "Importar Recaudo", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
+            }
         }
-        Console.WriteLine("Procesamiento del archivo completo.");
+        catch (Exception ex)
+        {
+            // A file over the cap, or a failing service call, ends the import here; the user is
+            // told.
+            Console.WriteLine("Error al leer el archivo: " + ex.Message);
+            await DialogService.Alert("Error al leer el archivo: " + ex.Message, "Importar Recaudo", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
+        }
     }
 }
 private async Task Procesar_Comp()
@@ -553,21 +589,22 @@ protected override async Task OnInitializedAsync()
         // Itemlist is replaced with a new list instead of being changed in place. The grid picks
         // up the new reference through its Data parameter on the next render.
         Itemlist = await ImportServices.GetList();
+        isLoading = false;
         data = Itemlist.AsQueryable<Importados>();
     }
     private async Task Mostrar_rec()
     {
         await ShowLoading();
         Itemlistrec = await ImportServices.GetListRec();
+        isLoading = false;
         datarec = Itemlistrec.AsQueryable<Recaudo_Externo>();
     }
 
     private async Task ShowLoading()
     {
-        // Task.Yield lets one render happen with IsLoading true before it is reset. The flag is
-        // false again before the list query runs.
+        // Task.Yield lets a render happen with IsLoading true. The caller resets the flag once
+        // the list query has answered.
         isLoading = true;
         await Task.Yield();
-        isLoading = false;
     }
 }
