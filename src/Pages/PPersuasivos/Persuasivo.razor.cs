@@ -61,6 +61,7 @@ namespace Coactivos_Predial.Pages.PPersuasivos
 
             // The transactions offered here are the imports' ('I').
             Tranlist = await CoactivoServices.GetListtran("I", 1);
+            isLoading = false;
             datat = Tranlist.AsQueryable();
             MostrarModal();
             StateHasChanged();
@@ -139,11 +140,10 @@ namespace Coactivos_Predial.Pages.PPersuasivos
 
         private async Task ShowLoading()
         {
-            // The flag is cleared right after one yield, so the grid shows loading for at most one
-            // render, not for the length of the query that follows.
+            // The flag stays set after the yield; the caller clears it once the query that follows
+            // has answered, so the grid shows loading for the length of that query.
             isLoading = true;
             await Task.Yield(); // Cede control para permitir la actualización de la interfaz de usuario
-            isLoading = false;
         }
 
 
@@ -159,6 +159,7 @@ namespace Coactivos_Predial.Pages.PPersuasivos
                 // ignore the ones that do not match the option.
                 Itemlist = await PersuasivoServices.GetList(SelectedItem, pcomp, desde, hasta,vig,tran);
                 data =Itemlist.AsQueryable();
+                isLoading = false;
                 
 
 
@@ -167,6 +168,11 @@ namespace Coactivos_Predial.Pages.PPersuasivos
             {
 
                 Console.WriteLine("Error en getresoluciones: " + ex.Message);
+                // The grid is emptied and the user told, so no earlier results pass for these.
+                isLoading = false;
+                Itemlist = new List<Persuasivos>();
+                data = Itemlist.AsQueryable();
+                await DialogService.Alert("Error al consultar: " + ex.Message, "Persuasivo", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
             }
         }
 
@@ -182,8 +188,7 @@ namespace Coactivos_Predial.Pages.PPersuasivos
                 try
                 {
                     // The progress bar is shown before the awaited call so it renders while
-                    // processing runs; if Procesa_Per or the alert throws, bot is never reset and
-                    // the bar stays visible.
+                    // processing runs; if Procesa_Per or the alert throws, the catch resets bot.
                     bot = true;
                     StateHasChanged();
                     await PersuasivoServices.Procesa_Per(SelectedItem, pcomp, desde, hasta, vig, tran);
@@ -195,6 +200,9 @@ namespace Coactivos_Predial.Pages.PPersuasivos
                 {
 
                     Console.WriteLine("Error al generar acuerdo: " + ex.Message);
+                    bot = false;
+                    StateHasChanged();
+                    await DialogService.Alert("Error al procesar: " + ex.Message, "Persuasivo", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
                 }
             }
 
