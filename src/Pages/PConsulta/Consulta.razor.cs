@@ -136,9 +136,9 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.OpenElement(18, "div");
             __builder.AddAttribute(19, "class", "form-group p-0");
             __builder.OpenComponent<Microsoft.AspNetCore.Components.Forms.EditForm>(20);
-            __builder.AddAttribute(21, "method", (object)"post");
-            __builder.AddAttribute(22, "Model", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>((object)comp_obj));
-            __builder.AddAttribute(23, "class", (object)"p-0");
+            __builder.AddAttribute(21, "method", "post");
+            __builder.AddAttribute(22, "Model", comp_obj);
+            __builder.AddAttribute(23, "class", "p-0");
             // The form's model is comp_obj. Because obtenerLiquidacion swaps in a new instance,
             // the form's EditContext is rebuilt after each successful search.
             __builder.AddAttribute(24, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment<Microsoft.AspNetCore.Components.Forms.EditContext>)((Microsoft.AspNetCore.Components.Forms.EditContext context) => (__builder2) => {
@@ -170,14 +170,14 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder2.OpenElement(43, "div");
                 __builder2.AddAttribute(44, "class", "input-group-append");
                 __builder2.OpenElement(45, "button");
-                __builder2.AddAttribute(46, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Func<System.Threading.Tasks.Task>(obtenerLiquidacion)));
+                __builder2.AddAttribute(46, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, obtenerLiquidacion));
                 __builder2.AddAttribute(47, "class", "btn btn-primary");
                 __builder2.AddAttribute(48, "style", "height: 28px; display: inline-flex; align-items: center;");
                 __builder2.AddMarkupContent(49, "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"16\" height=\"16\" fill=\"currentColor\" class=\"bi bi-search\" viewBox=\"0 0 16 16\"><path d=\"M11.742 10.344a6.5 6.5 0 1 0-1.397 1.398h-.001c.03.04.062.078.098.115l3.85 3.85a1 1 0 0 0 1.415-1.414l-3.85-3.85a1.007 1.007 0 0 0-.115-.1zM12 6.5a5.5 5.5 0 1 1-11 0 5.5 5.5 0 0 1 11 0z\"></path></svg>");
                 __builder2.CloseElement();
                 __builder2.AddMarkupContent(50, "\r\n\r\n                                                            ");
                 __builder2.OpenElement(51, "button");
-                __builder2.AddAttribute(52, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Func<System.Threading.Tasks.Task>(ShowBusqueda)));
+                __builder2.AddAttribute(52, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ShowBusqueda));
                 __builder2.AddAttribute(53, "class", "btn btn-primary");
                 __builder2.AddAttribute(54, "style", "height:28px;");
                 __builder2.AddMarkupContent(55, "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"16\" height=\"16\" fill=\"currentColor\" class=\"bi bi-three-dots\" viewBox=\"0 0 16 16\"><path d=\"M3 9.5a1.5 1.5 0 1 1 0-3 1.5 1.5 0 0 1 0 3m5 0a1.5 1.5 0 1 1 0-3 1.5 1.5 0 0 1 0 3m5 0a1.5 1.5 0 1 1 0-3 1.5 1.5 0 0 1 0 3\"></path></svg>");
@@ -194,7 +194,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder2.AddMarkupContent(61, "<h4 style=\"color:gray\">Tipo Identificación</h4>\r\n                                                    ");
                 __builder2.OpenElement(62, "div");
                 __builder2.OpenComponent<Radzen.Blazor.RadzenText>(63);
-                __builder2.AddAttribute(64, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Body1));
+                __builder2.AddAttribute(64, "TextStyle", Radzen.Blazor.TextStyle.Body1);
                 __builder2.AddAttribute(65, "style", "font-size:12px");
                 __builder2.AddAttribute(66, "class", "rz-color-on-primary-black");
                 __builder2.AddAttribute(67, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
@@ -214,7 +214,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder2.AddMarkupContent(75, "<h4 style=\"color:gray\">Documento</h4>\r\n                                                    ");
                 __builder2.OpenElement(76, "div");
                 __builder2.OpenComponent<Radzen.Blazor.RadzenText>(77);
-                __builder2.AddAttribute(78, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Body1));
+                __builder2.AddAttribute(78, "TextStyle", Radzen.Blazor.TextStyle.Body1);
                 __builder2.AddAttribute(79, "class", "rz-color-on-primary-black");
                 __builder2.AddAttribute(80, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenElement(81, "b");
@@ -233,7 +233,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder2.AddMarkupContent(88, "<h4 style=\"color:gray\">Propietaario</h4>\r\n                                                    ");
                 __builder2.OpenElement(89, "div");
                 __builder2.OpenComponent<Radzen.Blazor.RadzenText>(90);
-                __builder2.AddAttribute(91, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Body1));
+                __builder2.AddAttribute(91, "TextStyle", Radzen.Blazor.TextStyle.Body1);
                 __builder2.AddAttribute(92, "class", "rz-color-on-primary-black");
                 __builder2.AddAttribute(93, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenElement(94, "b");
@@ -266,7 +266,7 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(109, "role", "tab");
             __builder.AddAttribute(110, "aria-controls", "contenidoLiquidacion");
             __builder.AddAttribute(111, "aria-selected", "true");
-            __builder.AddAttribute(112, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Action(() => displayTabs(1))));
+            __builder.AddAttribute(112, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => displayTabs(1)));
             __builder.AddMarkupContent(113, "<h4>Documentos Anexo</h4>");
             __builder.CloseElement();
             __builder.CloseElement();
@@ -282,7 +282,7 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(123, "role", "tab");
             __builder.AddAttribute(124, "aria-controls", "contenidoLiquidacion");
             __builder.AddAttribute(125, "aria-selected", "true");
-            __builder.AddAttribute(126, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Action(() => displayTabs(2))));
+            __builder.AddAttribute(126, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => displayTabs(2)));
             __builder.AddMarkupContent(127, "<h4>Procesos Activos</h4>");
             __builder.CloseElement();
             __builder.CloseElement();
@@ -298,7 +298,7 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(137, "role", "tab");
             __builder.AddAttribute(138, "aria-controls", "contenidoLiquidacion");
             __builder.AddAttribute(139, "aria-selected", "true");
-            __builder.AddAttribute(140, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Action(() => displayTabs(3))));
+            __builder.AddAttribute(140, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => displayTabs(3)));
             __builder.AddMarkupContent(141, "<h4>Lista De Propietarios</h4>");
             __builder.CloseElement();
             __builder.CloseElement();
@@ -325,29 +325,29 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(156, "div");
                 __builder.AddAttribute(157, "class", "card-body p-0");
                 __builder.OpenComponent<Radzen.Blazor.RadzenDataGrid<Documentos>>(158);
-                __builder.AddAttribute(159, "AllowFiltering", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(160, "AllowColumnResize", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                __builder.AddAttribute(159, "AllowFiltering", true);
+                __builder.AddAttribute(160, "AllowColumnResize", false);
                 __builder.AddAttribute(161, "AllowAlternatingptotalcornecFRows", "false");
-                __builder.AddAttribute(162, "FilterMode", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.FilterMode>(Radzen.FilterMode.SimpleWithMenu));
-                __builder.AddAttribute(163, "AllowGrouping", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
-                __builder.AddAttribute(164, "AllowSorting", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
-                __builder.AddAttribute(165, "PageSize", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>((int)(5)));
-                __builder.AddAttribute(166, "AllowPaging", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(167, "PagerHorizontalAlign", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.HorizontalAlign>(Radzen.HorizontalAlign.Left));
+                __builder.AddAttribute(162, "FilterMode", Radzen.FilterMode.SimpleWithMenu);
+                __builder.AddAttribute(163, "AllowGrouping", false);
+                __builder.AddAttribute(164, "AllowSorting", false);
+                __builder.AddAttribute(165, "PageSize", 5);
+                __builder.AddAttribute(166, "AllowPaging", true);
+                __builder.AddAttribute(167, "PagerHorizontalAlign", Radzen.HorizontalAlign.Left);
                 // The grid binds to listDocs by reference. GetPdfs replaces the list, so a
                 // re-render is needed for new rows to show.
-                __builder.AddAttribute(168, "Data", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IEnumerable<Documentos>>((System.Collections.Generic.IEnumerable<Documentos>)(listDocs)));
+                __builder.AddAttribute(168, "Data", listDocs);
                 __builder.AddAttribute(169, "ColumnWidth", "350px");
-                __builder.AddAttribute(170, "LogicalFilterOperator", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.LogicalFilterOperator>(Radzen.LogicalFilterOperator.Or));
-                __builder.AddAttribute(171, "ShowPagingSummary", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(172, "IsLoading", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                __builder.AddAttribute(170, "LogicalFilterOperator", Radzen.LogicalFilterOperator.Or);
+                __builder.AddAttribute(171, "ShowPagingSummary", true);
+                __builder.AddAttribute(172, "IsLoading", false);
                 __builder.AddAttribute(173, "Columns", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenComponent<Radzen.Blazor.RadzenDataGridColumn<Documentos>>(174);
                     __builder2.AddAttribute(175, "Property", "num");
                     __builder2.AddAttribute(176, "Title", "Id");
-                    __builder2.AddAttribute(177, "Frozen", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
+                    __builder2.AddAttribute(177, "Frozen", true);
                     __builder2.AddAttribute(178, "Width", "75px");
-                    __builder2.AddAttribute(179, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(179, "Filterable", false);
                     __builder2.AddAttribute(180, "HeaderCssClass", "rz-background-color-primary-lighter radzenHeaderFont");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(181, "\r\n                                                                ");
@@ -355,7 +355,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(183, "Property", "nombre");
                     __builder2.AddAttribute(184, "Title", "Nombre Documento");
                     __builder2.AddAttribute(185, "Width", "240px");
-                    __builder2.AddAttribute(186, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(186, "Filterable", false);
                     __builder2.AddAttribute(187, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(188, "\r\n                                                                ");
@@ -363,7 +363,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(190, "Property", "fecha");
                     __builder2.AddAttribute(191, "Title", "Fecha Cargue");
                     __builder2.AddAttribute(192, "Width", "100px");
-                    __builder2.AddAttribute(193, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(193, "Filterable", false);
                     __builder2.AddAttribute(194, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(195, "\r\n                                                                ");
@@ -371,30 +371,30 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(197, "Property", "imagen");
                     __builder2.AddAttribute(198, "Title", "Pdf  Eliminar");
                     __builder2.AddAttribute(199, "Width", "100px");
-                    __builder2.AddAttribute(200, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
-                    __builder2.AddAttribute(201, "TextAlign", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.TextAlign>(Radzen.TextAlign.Right));
+                    __builder2.AddAttribute(200, "Filterable", false);
+                    __builder2.AddAttribute(201, "TextAlign", Radzen.TextAlign.Right);
                     __builder2.AddAttribute(202, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.AddAttribute(203, "Template", (Microsoft.AspNetCore.Components.RenderFragment<Documentos>)((data) => (__builder3) => {
                         __builder3.OpenComponent<Radzen.Blazor.RadzenButton>(204);
                         __builder3.AddAttribute(205, "type", "button");
                         __builder3.AddAttribute(206, "Icon", "picture_as_pdf");
-                        __builder3.AddAttribute(207, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonSize>(Radzen.ButtonSize.Small));
-                        __builder3.AddAttribute(208, "ButtonStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonStyle>(Radzen.ButtonStyle.Primary));
+                        __builder3.AddAttribute(207, "Size", Radzen.ButtonSize.Small);
+                        __builder3.AddAttribute(208, "ButtonStyle", Radzen.ButtonStyle.Primary);
                         __builder3.AddAttribute(209, "class", "rz-border-radius-1");
                         // Opening a PDF passes the stored file name to Muestra_Pdf, which looks it
                         // up again through the file service.
-                        __builder3.AddAttribute(210, "Click", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (args) => { return Muestra_Pdf(data.archivo); })));
+                        __builder3.AddAttribute(210, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (args) => { return Muestra_Pdf(data.archivo); }));
                         __builder3.AddAttribute(211, "Style", "margin-top: -2%;");
                         __builder3.CloseComponent();
                         __builder3.AddMarkupContent(212, "\r\n                                                                        ");
                         __builder3.OpenComponent<Radzen.Blazor.RadzenButton>(213);
                         __builder3.AddAttribute(214, "type", "button");
                         __builder3.AddAttribute(215, "Icon", "delete");
-                        __builder3.AddAttribute(216, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonSize>(Radzen.ButtonSize.Small));
-                        __builder3.AddAttribute(217, "ButtonStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonStyle>(Radzen.ButtonStyle.Primary));
+                        __builder3.AddAttribute(216, "Size", Radzen.ButtonSize.Small);
+                        __builder3.AddAttribute(217, "ButtonStyle", Radzen.ButtonStyle.Primary);
                         __builder3.AddAttribute(218, "class", "rz-border-radius-1");
                         // Deletion always goes through the role check in PermisoEliminar first.
-                        __builder3.AddAttribute(219, "Click", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (args) => { return PermisoEliminar(data); })));
+                        __builder3.AddAttribute(219, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (args) => { return PermisoEliminar(data); }));
                         __builder3.AddAttribute(220, "Style", "margin-top: -2%;");
                         __builder3.CloseComponent();
                     }));
@@ -425,7 +425,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(236, "div");
                 __builder.AddAttribute(237, "class", "col");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(238);
-                __builder.AddAttribute(239, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(239, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(240, "class", "rz-color-on-primary-black rz-display-flex rz-mt-0 rz-ms-3 rz-mb-0");
                 __builder.AddAttribute(241, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(242, "Area Territorio");
@@ -444,7 +444,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(249, "div");
                 __builder.AddAttribute(250, "class", "col me-0");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(251);
-                __builder.AddAttribute(252, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(252, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(253, "class", "rz-color-on-primary-black rz-display-flex rz-mt-0 rz-mb-0");
                 __builder.AddAttribute(254, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(255, "Area construida");
@@ -471,7 +471,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(271, "dl");
                 __builder.AddAttribute(272, "class", "dl-horizontal");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(273);
-                __builder.AddAttribute(274, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(274, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(275, "class", "rz-color-on-primary-black rz-display-flex rz-mt-3 rz-ms-3 rz-mb-0");
                 __builder.AddAttribute(276, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(277, "No Matricula");
@@ -479,7 +479,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(278, "\r\n                                                                        ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(279);
-                __builder.AddAttribute(280, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Body1));
+                __builder.AddAttribute(280, "TextStyle", Radzen.Blazor.TextStyle.Body1);
                 __builder.AddAttribute(281, "class", "rz-color-on-primary-black rz-ms-3");
                 __builder.AddAttribute(282, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenElement(283, "b");
@@ -489,7 +489,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(285, "\r\n                                                                        ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(286);
-                __builder.AddAttribute(287, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(287, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(288, "class", "rz-color-on-primary-black rz-display-flex rz-ms-3 rz-mb-0");
                 __builder.AddAttribute(289, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(290, "Zona");
@@ -497,7 +497,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(291, "\r\n                                                                        ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(292);
-                __builder.AddAttribute(293, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Body1));
+                __builder.AddAttribute(293, "TextStyle", Radzen.Blazor.TextStyle.Body1);
                 __builder.AddAttribute(294, "class", "rz-color-on-primary-black rz-ms-3");
                 __builder.AddAttribute(295, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenElement(296, "b");
@@ -507,7 +507,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(298, "\r\n                                                                        ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(299);
-                __builder.AddAttribute(300, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(300, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(301, "class", "rz-color-on-primary-black rz-display-flex rz-ms-3 rz-mt-4 rz-mb-0");
                 __builder.AddAttribute(302, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(303, "Exento");
@@ -522,7 +522,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(307, "div");
                 __builder.AddAttribute(308, "class", "col me-0 ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(309);
-                __builder.AddAttribute(310, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(310, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(311, "class", "rz-color-on-primary-black rz-display-flex rz-mt-3 rz-mb-0");
                 __builder.AddAttribute(312, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(313, "Avaluo Catastral");
@@ -530,7 +530,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(314, "\r\n                                                                ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(315);
-                __builder.AddAttribute(316, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Body1));
+                __builder.AddAttribute(316, "TextStyle", Radzen.Blazor.TextStyle.Body1);
                 __builder.AddAttribute(317, "class", "rz-color-danger");
                 __builder.AddAttribute(318, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenElement(319, "b");
@@ -542,7 +542,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(321, "\r\n                                                                ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(322);
-                __builder.AddAttribute(323, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(323, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(324, "class", "rz-color-on-primary-black rz-display-flex rz-mb-0");
                 __builder.AddAttribute(325, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(326, "Estrato");
@@ -550,7 +550,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(327, "\r\n                                                                ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(328);
-                __builder.AddAttribute(329, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Body1));
+                __builder.AddAttribute(329, "TextStyle", Radzen.Blazor.TextStyle.Body1);
                 __builder.AddAttribute(330, "class", "rz-color-on-primary-black");
                 __builder.AddAttribute(331, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenElement(332, "b");
@@ -560,7 +560,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(334, "\r\n                                                                ");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(335);
-                __builder.AddAttribute(336, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(336, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(337, "class", "rz-color-on-primary-black rz-display-flex rz-mt-4 rz-mb-0");
                 __builder.AddAttribute(338, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(339, "Predio Municipio");
@@ -578,7 +578,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(347, "div");
                 __builder.AddAttribute(348, "class", "border-radius-2");
                 __builder.OpenComponent<Radzen.Blazor.RadzenText>(349);
-                __builder.AddAttribute(350, "TextStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.Blazor.TextStyle>(Radzen.Blazor.TextStyle.Overline));
+                __builder.AddAttribute(350, "TextStyle", Radzen.Blazor.TextStyle.Overline);
                 __builder.AddAttribute(351, "class", "rz-color-on-primary-black rz-display-flex rz-ms-3 rz-mb-0");
                 __builder.AddAttribute(352, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.AddContent(353, "Direccion");
@@ -605,15 +605,15 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(364, "div");
                 __builder.AddAttribute(365, "class", "col-6");
                 __builder.OpenComponent<Radzen.Blazor.RadzenButton>(366);
-                __builder.AddAttribute(367, "Click", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { MostrarModal(); })));
+                __builder.AddAttribute(367, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { MostrarModal(); }));
                 // The upload button stays disabled while existe is true. That holds from page
                 // load, after a failed lookup, and after an exception in obtenerLiquidacion. It is
                 // enabled only after a successful lookup.
-                __builder.AddAttribute(368, "Disabled", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(existe)));
+                __builder.AddAttribute(368, "Disabled", existe);
                 __builder.AddAttribute(369, "Text", "Cargar Pdf");
                 __builder.AddAttribute(370, "Icon", "picture_as_pdf");
-                __builder.AddAttribute(371, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonSize>(Radzen.ButtonSize.Small));
-                __builder.AddAttribute(372, "ButtonStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonStyle>(Radzen.ButtonStyle.Primary));
+                __builder.AddAttribute(371, "Size", Radzen.ButtonSize.Small);
+                __builder.AddAttribute(372, "ButtonStyle", Radzen.ButtonStyle.Primary);
                 __builder.CloseComponent();
                 __builder.CloseElement();
                 __builder.CloseElement();
@@ -639,27 +639,27 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(386, "div");
                 __builder.AddAttribute(387, "class", "card-body  mt-1");
                 __builder.OpenComponent<Radzen.Blazor.RadzenDataGrid<Procesos>>(388);
-                __builder.AddAttribute(389, "AllowFiltering", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(390, "AllowColumnResize", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(391, "AllowAlternatingRows", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
-                __builder.AddAttribute(392, "FilterMode", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.FilterMode>(Radzen.FilterMode.SimpleWithMenu));
-                __builder.AddAttribute(393, "AllowGrouping", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
-                __builder.AddAttribute(394, "AllowSorting", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(395, "PageSize", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>((int)(8)));
-                __builder.AddAttribute(396, "AllowPaging", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(397, "PagerHorizontalAlign", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.HorizontalAlign>(Radzen.HorizontalAlign.Left));
-                __builder.AddAttribute(398, "Data", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IEnumerable<Procesos>>((System.Collections.Generic.IEnumerable<Procesos>)(procesoslist)));
+                __builder.AddAttribute(389, "AllowFiltering", true);
+                __builder.AddAttribute(390, "AllowColumnResize", true);
+                __builder.AddAttribute(391, "AllowAlternatingRows", false);
+                __builder.AddAttribute(392, "FilterMode", Radzen.FilterMode.SimpleWithMenu);
+                __builder.AddAttribute(393, "AllowGrouping", false);
+                __builder.AddAttribute(394, "AllowSorting", true);
+                __builder.AddAttribute(395, "PageSize", 8);
+                __builder.AddAttribute(396, "AllowPaging", true);
+                __builder.AddAttribute(397, "PagerHorizontalAlign", Radzen.HorizontalAlign.Left);
+                __builder.AddAttribute(398, "Data", procesoslist);
                 __builder.AddAttribute(399, "ColumnWidth", "350px");
-                __builder.AddAttribute(400, "LogicalFilterOperator", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.LogicalFilterOperator>(Radzen.LogicalFilterOperator.Or));
-                __builder.AddAttribute(401, "ShowPagingSummary", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(402, "IsLoading", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(isLoading)));
+                __builder.AddAttribute(400, "LogicalFilterOperator", Radzen.LogicalFilterOperator.Or);
+                __builder.AddAttribute(401, "ShowPagingSummary", true);
+                __builder.AddAttribute(402, "IsLoading", isLoading);
                 __builder.AddAttribute(403, "Columns", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenComponent<Radzen.Blazor.RadzenDataGridColumn<Procesos>>(404);
                     __builder2.AddAttribute(405, "Property", "id");
                     __builder2.AddAttribute(406, "Title", "Expediente");
-                    __builder2.AddAttribute(407, "Frozen", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
+                    __builder2.AddAttribute(407, "Frozen", true);
                     __builder2.AddAttribute(408, "Width", "160px");
-                    __builder2.AddAttribute(409, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(409, "Filterable", false);
                     __builder2.AddAttribute(410, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(411, "\r\n                                                                    ");
@@ -667,7 +667,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(413, "Property", "resolucion");
                     __builder2.AddAttribute(414, "Title", "Resolución");
                     __builder2.AddAttribute(415, "Width", "160px");
-                    __builder2.AddAttribute(416, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(416, "Filterable", false);
                     __builder2.AddAttribute(417, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(418, "\r\n                                                                    ");
@@ -675,7 +675,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(420, "Property", "fecha_mdto");
                     __builder2.AddAttribute(421, "Title", "Fecha Mandamiento");
                     __builder2.AddAttribute(422, "Width", "200px");
-                    __builder2.AddAttribute(423, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(423, "Filterable", false);
                     __builder2.AddAttribute(424, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(425, "\r\n                                                                    ");
@@ -683,7 +683,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(427, "Property", "nestado");
                     __builder2.AddAttribute(428, "Title", "Estado");
                     __builder2.AddAttribute(429, "Width", "120px");
-                    __builder2.AddAttribute(430, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(430, "Filterable", false);
                     __builder2.AddAttribute(431, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(432, "\r\n                                                                    ");
@@ -691,13 +691,13 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(434, "Property", "fecha_proc");
                     __builder2.AddAttribute(435, "Title", "Fecha Proceso");
                     __builder2.AddAttribute(436, "Width", "160px");
-                    __builder2.AddAttribute(437, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(437, "Filterable", false);
                     __builder2.AddAttribute(438, "HeaderCssClass", "rz-background-color-primry-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(439, "\r\n                                                                    ");
                     __builder2.OpenComponent<Radzen.Blazor.RadzenDataGridColumn<Procesos>>(440);
                     __builder2.AddAttribute(441, "Width", "80px");
-                    __builder2.AddAttribute(442, "FilterValue", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>((object)(false)));
+                    __builder2.AddAttribute(442, "FilterValue", false);
                     __builder2.AddAttribute(443, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                 }));
@@ -723,36 +723,36 @@ namespace Coactivos_Predial.Pages.PConsulta
                 __builder.OpenElement(452, "div");
                 __builder.AddAttribute(453, "class", "col-12");
                 __builder.OpenComponent<Radzen.Blazor.RadzenDataGrid<Propietarios>>(454);
-                __builder.AddAttribute(455, "AllowFiltering", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(456, "AllowColumnResize", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(457, "AllowAlternatingRows", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
-                __builder.AddAttribute(458, "FilterMode", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.FilterMode>(Radzen.FilterMode.SimpleWithMenu));
-                __builder.AddAttribute(459, "AllowGrouping", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
-                __builder.AddAttribute(460, "AllowSorting", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(461, "PageSize", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>((int)(6)));
-                __builder.AddAttribute(462, "AllowPaging", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(463, "PagerHorizontalAlign", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.HorizontalAlign>(Radzen.HorizontalAlign.Left));
-                __builder.AddAttribute(464, "Data", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Collections.Generic.IEnumerable<Propietarios>>((System.Collections.Generic.IEnumerable<Propietarios>)(propietlist)));
+                __builder.AddAttribute(455, "AllowFiltering", true);
+                __builder.AddAttribute(456, "AllowColumnResize", true);
+                __builder.AddAttribute(457, "AllowAlternatingRows", false);
+                __builder.AddAttribute(458, "FilterMode", Radzen.FilterMode.SimpleWithMenu);
+                __builder.AddAttribute(459, "AllowGrouping", false);
+                __builder.AddAttribute(460, "AllowSorting", true);
+                __builder.AddAttribute(461, "PageSize", 6);
+                __builder.AddAttribute(462, "AllowPaging", true);
+                __builder.AddAttribute(463, "PagerHorizontalAlign", Radzen.HorizontalAlign.Left);
+                __builder.AddAttribute(464, "Data", propietlist);
                 __builder.AddAttribute(465, "ColumnWidth", "350px");
-                __builder.AddAttribute(466, "LogicalFilterOperator", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.LogicalFilterOperator>(Radzen.LogicalFilterOperator.Or));
-                __builder.AddAttribute(467, "ShowPagingSummary", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
-                __builder.AddAttribute(468, "IsLoading", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(isLoading)));
+                __builder.AddAttribute(466, "LogicalFilterOperator", Radzen.LogicalFilterOperator.Or);
+                __builder.AddAttribute(467, "ShowPagingSummary", true);
+                __builder.AddAttribute(468, "IsLoading", isLoading);
                 __builder.AddAttribute(469, "Columns", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                     __builder2.OpenComponent<Radzen.Blazor.RadzenDataGridColumn<Propietarios>>(470);
                     __builder2.AddAttribute(471, "Property", "ntipo");
                     __builder2.AddAttribute(472, "Title", "Tipo Identificación");
-                    __builder2.AddAttribute(473, "Frozen", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
+                    __builder2.AddAttribute(473, "Frozen", true);
                     __builder2.AddAttribute(474, "Width", "160px");
-                    __builder2.AddAttribute(475, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(475, "Filterable", false);
                     __builder2.AddAttribute(476, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(477, "\r\n                                                            ");
                     __builder2.OpenComponent<Radzen.Blazor.RadzenDataGridColumn<Propietarios>>(478);
                     __builder2.AddAttribute(479, "Property", "documento");
                     __builder2.AddAttribute(480, "Title", "No Documento");
-                    __builder2.AddAttribute(481, "Frozen", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(true)));
+                    __builder2.AddAttribute(481, "Frozen", true);
                     __builder2.AddAttribute(482, "Width", "160px");
-                    __builder2.AddAttribute(483, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(483, "Filterable", false);
                     __builder2.AddAttribute(484, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(485, "\r\n                                                            ");
@@ -760,13 +760,13 @@ namespace Coactivos_Predial.Pages.PConsulta
                     __builder2.AddAttribute(487, "Property", "nombre");
                     __builder2.AddAttribute(488, "Title", "Nombre Propietario");
                     __builder2.AddAttribute(489, "Width", "160px");
-                    __builder2.AddAttribute(490, "Filterable", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((bool)(false)));
+                    __builder2.AddAttribute(490, "Filterable", false);
                     __builder2.AddAttribute(491, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(492, "\r\n                                                            ");
                     __builder2.OpenComponent<Radzen.Blazor.RadzenDataGridColumn<Procesos>>(493);
                     __builder2.AddAttribute(494, "Width", "80px");
-                    __builder2.AddAttribute(495, "FilterValue", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>((object)(false)));
+                    __builder2.AddAttribute(495, "FilterValue", false);
                     __builder2.AddAttribute(496, "HeaderCssClass", "rz-background-color-primary-lighter");
                     __builder2.CloseComponent();
                 }));
@@ -803,11 +803,11 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddMarkupContent(512, "<h5 class=\"modal-title\">Cargar Documentos Anexos</h5>\r\n                    ");
             __builder.OpenComponent<Radzen.Blazor.RadzenButton>(513);
             __builder.AddAttribute(514, "type", "button");
-            __builder.AddAttribute(515, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonSize>(Radzen.ButtonSize.Small));
-            __builder.AddAttribute(516, "ButtonStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonStyle>(Radzen.ButtonStyle.Primary));
+            __builder.AddAttribute(515, "Size", Radzen.ButtonSize.Small);
+            __builder.AddAttribute(516, "ButtonStyle", Radzen.ButtonStyle.Primary);
             __builder.AddAttribute(517, "class", "rz-border-radius-1");
             __builder.AddAttribute(518, "Style", "margin-top: 1%;");
-            __builder.AddAttribute(602, "Click", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { CerrarModal(); })));
+            __builder.AddAttribute(602, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { CerrarModal(); }));
             __builder.AddAttribute(519, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.AddMarkupContent(520, "<span>&times;</span>");
             }));
@@ -863,7 +863,7 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(555, "class", "btn btn-primary pull-right");
             // Choosing a file only validates it and keeps the reference. Nothing is written until
             // the save runs.
-            __builder.AddAttribute(556, "OnChange", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Forms.InputFileChangeEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.InputFileChangeEventArgs>(this, LoadFiles)));
+            __builder.AddAttribute(556, "OnChange", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.InputFileChangeEventArgs>(this, LoadFiles));
             __builder.CloseComponent();
             __builder.CloseElement();
             __builder.AddMarkupContent(557, "\r\n                        ");
@@ -875,7 +875,7 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(563, "class", "btn btn-primary text-white");
             // This button and "Grabar" in the footer both run Agregar_Pdf, so either one saves the
             // record and the file.
-            __builder.AddAttribute(564, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Func<System.Threading.Tasks.Task>(Agregar_Pdf)));
+            __builder.AddAttribute(564, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Agregar_Pdf));
             __builder.AddMarkupContent(565, "\r\n                                Escanear Pdf\r\n                            ");
             __builder.CloseElement();
             __builder.CloseElement();
@@ -907,12 +907,12 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(579, "type", "button");
             __builder.AddAttribute(580, "Text", "Cerrar");
             __builder.AddAttribute(581, "Icon", "highlight_off");
-            __builder.AddAttribute(582, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonSize>(Radzen.ButtonSize.Small));
-            __builder.AddAttribute(583, "ButtonStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonStyle>(Radzen.ButtonStyle.Primary));
+            __builder.AddAttribute(582, "Size", Radzen.ButtonSize.Small);
+            __builder.AddAttribute(583, "ButtonStyle", Radzen.ButtonStyle.Primary);
             __builder.AddAttribute(584, "class", "rz-border-radius-1");
             // Closing hides the modal but keeps Docsobj and loadedFiles. They are replaced only
             // when the modal is next opened or a new file is chosen.
-            __builder.AddAttribute(585, "Click", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { CerrarModal(); })));
+            __builder.AddAttribute(585, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { CerrarModal(); }));
             __builder.AddAttribute(586, "Style", "margin-top: -2%;");
             __builder.CloseComponent();
             __builder.CloseElement();
@@ -923,10 +923,10 @@ namespace Coactivos_Predial.Pages.PConsulta
             __builder.AddAttribute(591, "type", "button");
             __builder.AddAttribute(592, "Text", "Grabar");
             __builder.AddAttribute(593, "Icon", "done_all");
-            __builder.AddAttribute(594, "Size", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonSize>(Radzen.ButtonSize.Small));
-            __builder.AddAttribute(595, "ButtonStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Radzen.ButtonStyle>(Radzen.ButtonStyle.Primary));
+            __builder.AddAttribute(594, "Size", Radzen.ButtonSize.Small);
+            __builder.AddAttribute(595, "ButtonStyle", Radzen.ButtonStyle.Primary);
             __builder.AddAttribute(596, "class", "rz-border-radius-1");
-            __builder.AddAttribute(597, "Click", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { return Agregar_Pdf(); })));
+            __builder.AddAttribute(597, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, args => { return Agregar_Pdf(); }));
             __builder.AddAttribute(598, "Style", "margin-top: -2%;");
             __builder.CloseComponent();
             __builder.CloseElement();

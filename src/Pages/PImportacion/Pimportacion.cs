@@ -293,7 +293,7 @@ public class Pimportacion : ComponentBase
             builder.AddAttribute(1, "Width", "80px");
             // FilterValue false with an empty template makes a blank, fixed-width column that
             // holds no data.
-            builder.AddAttribute(2, "FilterValue", (object)false);
+            builder.AddAttribute(2, "FilterValue", false);
             if (headerCss != null)
             {
                 builder.AddAttribute(3, "HeaderCssClass", headerCss);

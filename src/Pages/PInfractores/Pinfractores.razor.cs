@@ -168,7 +168,7 @@ namespace Coactivos_Predial.Pages.PInfractores
                 columnas.AddAttribute(90, "Filterable", false);
                 // This action column has no Property, so filtering is turned off and a fixed
                 // FilterValue is set.
-                columnas.AddAttribute(91, "FilterValue", (object)false);
+                columnas.AddAttribute(91, "FilterValue", false);
                 columnas.AddAttribute(92, "HeaderCssClass", "rz-background-color-primary-lighter");
                 columnas.AddAttribute(93, "Template", (RenderFragment<Propietarios>)(infractor => celda =>
                 {

@@ -55,7 +55,7 @@ public class Pparametros : ComponentBase
         builder.AddAttribute(7, "class", "card card-primary");
         builder.AddMarkupContent(8, "<div class=\"card-header p-0\" style=\"background-color:#112366; height: 31px \"><h5 class=\"card-title ms-3\" style=\"color:white\">Parámetros Del Sistema</h5></div>");
         builder.OpenComponent<EditForm>(9);
-        builder.AddAttribute(10, "Model", (object)param_obj);
+        builder.AddAttribute(10, "Model", param_obj);
         // The EditContext passed in is not used; the form body is always built from
         // BuildFormContent against param_obj.
         builder.AddAttribute(11, "ChildContent", (RenderFragment<EditContext>)(context => BuildFormContent));
@@ -226,7 +226,7 @@ public class Pparametros : ComponentBase
         builder.AddAttribute(4, "Width", "80px");
         // The action column binds to no property, so filtering is turned off and given a fixed
         // false FilterValue.
-        builder.AddAttribute(5, "FilterValue", (object)false);
+        builder.AddAttribute(5, "FilterValue", false);
         builder.AddAttribute(6, "Filterable", false);
         builder.AddAttribute(7, "HeaderCssClass", "rz-background-color-secondary-lighter");
         builder.AddAttribute(8, "Template", (RenderFragment<Estados_proc>)(agentes => templateBuilder =>
