@@ -723,7 +723,7 @@ namespace Coactivos_Predial.Pages.PCoctivos
         /// </summary>
         private async Task Procesar()
         {
-            var result = await DialogService.Confirm($"Esta seguro..?", "Pasar a Coactivo", new ConfirmOptions() { OkButtonText = "Si", Style = "border-radius:30px; height:220px; width:60em;", CancelButtonText = "No" });
+            var result = await DialogService.Confirm("Esta seguro..?", "Pasar a Coactivo", new ConfirmOptions() { OkButtonText = "Si", Style = "border-radius:30px; height:220px; width:60em;", CancelButtonText = "No" });
 
             // Confirm returns a nullable bool. Closing the dialog without choosing gives null,
             // which is treated the same as No.

@@ -1098,16 +1098,12 @@ namespace Coactivos_Predial.Pages.PConsulta
                 }
 
                 // Obtener la ruta de almacenamiento de bases de datos
-                string stringStorage = _connectionService.GetStorageString("FileStorageTemplate");
+                string directoryPath = _connectionService.GetStorageString("FileStorageTemplate");
 
-                Console.WriteLine($"Ruta para guardar desde la consulta: {stringStorage}");
+                Console.WriteLine($"Ruta para guardar desde la consulta: {directoryPath}");
 
                 foreach (var file in loadedFiles)
                 {
-                    // With a single argument, Path.Combine returns the configured storage string
-                    // unchanged.
-                    string directoryPath = Path.Combine(stringStorage);
-
                     Console.WriteLine($"directoryPath en guardar en segundo plano: {directoryPath}");
 
                     // Crear la estructura de directorios si no existe
@@ -1165,8 +1161,7 @@ namespace Coactivos_Predial.Pages.PConsulta
                 // This takes the last value captured by the search dialog through the shared
                 // BusquedaService. It only fills the search box; the user still has to press
                 // search to load the property.
-                var rut = busquedaService.ObtenerUltimoComparendoCapturado();
-                comp_obj.codigo = rut;
+                comp_obj.codigo = busquedaService.ObtenerUltimoComparendoCapturado();
 
             }
             catch (Exception ex)

@@ -13,7 +13,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.Cookies;
-using System.Threading.Tasks;
 using Coactivos_Predial.Shared.Services;
 using Radzen;
 using Radzen.Blazor;
@@ -360,8 +359,6 @@ public class Pimportacion : ComponentBase
         value = 0;
         try
         {
-            int c=1;
-            
             // The roll is read twice. This first pass only counts lines so the progress bar gets
             // its Max before any record is stored. The second pass needs a new stream from
             // OpenReadStream.

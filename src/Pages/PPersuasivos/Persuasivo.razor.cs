@@ -213,8 +213,7 @@ namespace Coactivos_Predial.Pages.PPersuasivos
         {
             try
             {
-                string comp = busquedaService.ObtenerUltimoComparendoCapturado();
-                pcomp = comp;
+                pcomp = busquedaService.ObtenerUltimoComparendoCapturado();
             }
             catch (Exception ex)
             {

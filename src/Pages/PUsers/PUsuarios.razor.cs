@@ -360,7 +360,7 @@ namespace Coactivos_Predial.Pages.PUsers
 
                 if (confirmResult == true)
                 {
-                    var result = await UsuariosServices.Reset_key(userobj.id);
+                    await UsuariosServices.Reset_key(userobj.id);
                     mostrarModal = false;
                 }
             }
