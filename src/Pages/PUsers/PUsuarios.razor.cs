@@ -60,10 +60,8 @@ namespace Coactivos_Predial.Pages.PUsers
                 var user = authState.User;
                 if (user.Identity?.IsAuthenticated == true)
                 {
-                    // The literal is the full URI that ClaimTypes.Role holds, so this check and
-                    // the one in GetAll look up the same claim; requiredRole "2" matches the
-                    // "Administrador" option value of the nivel select.
-                    userHasAccess = user.Claims.Any(c => c.Type == "http://schemas.microsoft.com/ws/2008/06/identity/claims/role" && c.Value == requiredRole);
+                    // requiredRole "2" matches the "Administrador" option value of the nivel select.
+                    userHasAccess = user.Claims.Any(c => c.Type == ClaimTypes.Role && c.Value == requiredRole);
                 }
                 await ShowLoading();
                 user_obj = await GetAll();
