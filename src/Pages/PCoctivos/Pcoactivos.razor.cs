@@ -602,9 +602,9 @@ namespace Coactivos_Predial.Pages.PCoctivos
                     this.StateHasChanged();
                 }
             }
-            catch (Exception s)
+            catch (Exception ex)
             {
-                Console.WriteLine($"Error al asignar comparendo: {s.Message}");
+                Console.WriteLine($"Error al asignar comparendo: {ex.Message}");
             }
         }
 
@@ -705,13 +705,13 @@ namespace Coactivos_Predial.Pages.PCoctivos
 
             }
 
-            catch (Exception q)
+            catch (Exception ex)
             {
-                Console.WriteLine("Error en getresoluciones: " + q.Message);
+                Console.WriteLine("Error en getresoluciones: " + ex.Message);
                 isLoading = false;
                 this.Itemlist = new List<Coactivos>();
                 data = Itemlist.AsQueryable();
-                await DialogService.Alert("Error al consultar: " + q.Message, "Coactivo", options: new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                await DialogService.Alert("Error al consultar: " + ex.Message, "Coactivo", options: new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
             }
         }
 
@@ -744,13 +744,13 @@ namespace Coactivos_Predial.Pages.PCoctivos
                     this.StateHasChanged();
 
                 }
-                catch (Exception c)
+                catch (Exception ex)
                 {
-                    Console.WriteLine("Error al generar acuerdo: " + c.Message);
+                    Console.WriteLine("Error al generar acuerdo: " + ex.Message);
                     // The progress bar goes and the user is told that nothing was processed.
                     this.bot = false;
                     this.StateHasChanged();
-                    await DialogService.Alert("Error al procesar: " + c.Message, "Coactivo", options: new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
+                    await DialogService.Alert("Error al procesar: " + ex.Message, "Coactivo", options: new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
                 }
 
 

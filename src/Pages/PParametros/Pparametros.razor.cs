@@ -35,7 +35,7 @@ public class Pparametros : ComponentBase
     private List<Estados_proc> estados_list { get; set; }
     private IQueryable<Estados_proc> data;
     public Coactivos_Predial.Models.Parametros param_obj { get; set; } = new Coactivos_Predial.Models.Parametros();
-    private Estados_proc agentesobj = new Estados_proc();
+    private Estados_proc estadoobj = new Estados_proc();
     public string errorMessage { get; set; }
 
     /// <summary>
@@ -229,7 +229,7 @@ public class Pparametros : ComponentBase
         builder.AddAttribute(5, "FilterValue", false);
         builder.AddAttribute(6, "Filterable", false);
         builder.AddAttribute(7, "HeaderCssClass", "rz-background-color-secondary-lighter");
-        builder.AddAttribute(8, "Template", (RenderFragment<Estados_proc>)(agentes => templateBuilder =>
+        builder.AddAttribute(8, "Template", (RenderFragment<Estados_proc>)(estado => templateBuilder =>
         {
             templateBuilder.OpenElement(0, "button");
             templateBuilder.AddAttribute(1, "type", "button");
@@ -237,7 +237,7 @@ public class Pparametros : ComponentBase
             templateBuilder.AddAttribute(3, "Style", "font-size:12px;border-radius:15px;");
             // Each button captures its own row object, so Editar receives that exact instance
             // rather than a copy.
-            templateBuilder.AddAttribute(4, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Editar(agentes)));
+            templateBuilder.AddAttribute(4, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Editar(estado)));
             templateBuilder.AddContent(5, "Editar");
             templateBuilder.CloseElement();
         }));
@@ -342,10 +342,10 @@ public class Pparametros : ComponentBase
 
         builder.OpenElement(20, "div");
         builder.AddAttribute(21, "class", "modal-body bg-light bg-gradient");
-        // agentesobj starts as a new instance and is only replaced by Editar or MostrarModal1,
+        // estadoobj starts as a new instance and is only replaced by Editar or MostrarModal1,
         // which both assign non-null objects. This check therefore skips the body only if
         // something else sets it to null.
-        if (agentesobj != null)
+        if (estadoobj != null)
         {
             builder.OpenElement(22, "div");
             builder.AddAttribute(23, "class", "row");
@@ -361,8 +361,8 @@ public class Pparametros : ComponentBase
             // The id is read-only in the page. Its binder stays in place only so the field renders
             // like the others.
             builder.AddAttribute(33, "readonly");
-            builder.AddAttribute(34, "value", BindConverter.FormatValue(agentesobj.id));
-            builder.AddAttribute(35, "onchange", EventCallback.Factory.CreateBinder(this, value => agentesobj.id = value, agentesobj.id));
+            builder.AddAttribute(34, "value", BindConverter.FormatValue(estadoobj.id));
+            builder.AddAttribute(35, "onchange", EventCallback.Factory.CreateBinder(this, value => estadoobj.id = value, estadoobj.id));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
             builder.CloseElement();
@@ -377,8 +377,8 @@ public class Pparametros : ComponentBase
             builder.AddAttribute(41, "type", "text");
             builder.AddAttribute(42, "class", "form-control");
             builder.AddAttribute(43, "style", "font-weight: bold;");
-            builder.AddAttribute(44, "value", BindConverter.FormatValue(agentesobj.nombre));
-            builder.AddAttribute(45, "onchange", EventCallback.Factory.CreateBinder(this, value => agentesobj.nombre = value, agentesobj.nombre));
+            builder.AddAttribute(44, "value", BindConverter.FormatValue(estadoobj.nombre));
+            builder.AddAttribute(45, "onchange", EventCallback.Factory.CreateBinder(this, value => estadoobj.nombre = value, estadoobj.nombre));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
             builder.CloseElement();
@@ -396,8 +396,8 @@ public class Pparametros : ComponentBase
             builder.AddAttribute(54, "maxlength", "20");
             // porc goes through BindConverter in both directions. Input that cannot be converted
             // to porc's type is not written into the object.
-            builder.AddAttribute(55, "value", BindConverter.FormatValue(agentesobj.porc));
-            builder.AddAttribute(56, "onchange", EventCallback.Factory.CreateBinder(this, value => agentesobj.porc = value, agentesobj.porc));
+            builder.AddAttribute(55, "value", BindConverter.FormatValue(estadoobj.porc));
+            builder.AddAttribute(56, "onchange", EventCallback.Factory.CreateBinder(this, value => estadoobj.porc = value, estadoobj.porc));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
             builder.CloseElement();
@@ -425,9 +425,9 @@ public class Pparametros : ComponentBase
         builder.AddAttribute(72, "type", "button");
         builder.AddAttribute(73, "Style", "font-size:12px; border-radius:15px;");
         builder.AddAttribute(74, "class", "btn btn-primary bg-success text-white");
-        // The lambda reads agentesobj at click time, so it always sends the row currently open in
+        // The lambda reads estadoobj at click time, so it always sends the row currently open in
         // the modal.
-        builder.AddAttribute(75, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Actualizar(agentesobj)));
+        builder.AddAttribute(75, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Actualizar(estadoobj)));
         builder.AddMarkupContent(76, "<span>Actualizar</span>");
         builder.CloseElement();
         builder.CloseElement();
@@ -451,14 +451,14 @@ public class Pparametros : ComponentBase
         // data is filled here but not read anywhere in this class.
         data = estados_list.AsQueryable();
     }
-    private async Task Actualizar(Estados_proc agentes)
+    private async Task Actualizar(Estados_proc estado)
     {
         // EditEstados returns the affected row count. Only a positive count is treated as success;
         // a refused update, such as a percentage too large to store, counts as 0.
         int rowAffected = 0;
         try
         {
-            rowAffected = await ParametroService.EditEstados(agentes);
+            rowAffected = await ParametroService.EditEstados(estado);
         }
         catch (Exception ex)
         {
@@ -484,11 +484,11 @@ public class Pparametros : ComponentBase
             await DialogService.Alert("No se pudo actualizar el estado.", "Alerta", new AlertOptions() { OkButtonText = "Ok", Style = "border-radius:30px;" });
         }
     }
-    private void Editar(Estados_proc agentes)
+    private void Editar(Estados_proc estado)
     {
         // The modal edits a copy of the row, so the grid keeps the stored values until
         // Actualizar saves and reloads them.
-        agentesobj = new Estados_proc { id = agentes.id, nombre = agentes.nombre, porc = agentes.porc };
+        estadoobj = new Estados_proc { id = estado.id, nombre = estado.nombre, porc = estado.porc };
         esModoEditar = true;
         mostrarModal1 = true;
     }
@@ -600,10 +600,10 @@ public class Pparametros : ComponentBase
 
         // A fresh object is created when not editing so the modal never edits a leftover row. In
         // edit mode the row chosen earlier is kept.
-        if (!esModoEditar || agentesobj == null)
+        if (!esModoEditar || estadoobj == null)
         {
             // Si no está en modo de edición o el objeto es nulo, crea una nueva instancia
-            agentesobj = new Estados_proc();
+            estadoobj = new Estados_proc();
         }
     }
     private bool IsValid(Models.Parametros param_obj)

@@ -190,7 +190,7 @@ namespace Coactivos_Predial.Pages.PUsers
                 }
             }
         }
-        async Task findbyplaca()
+        async Task findbynombre()
         {
             // The search returns every match; the filter below narrows it to the current user's
             // own id when the caller is not an administrator.
